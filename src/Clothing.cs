@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class Clothing : MonoBehaviour {
+
+ void Start () {
+
+ }
+
+ void Update () {
+
+ }
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class FakeKey {
+ public string id;
+ public string description;
+}

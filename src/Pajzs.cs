@@ -1,0 +1,42 @@
+using UnityEngine;
+
+/// <summary>
+/// Shield held with the right mouse button; it blocks only objects that carry Kutya.
+/// </summary>
+public class Pajzs : MonoBehaviour {
+
+    private Collider2D myCollider;
+
+    public GameObject szikrak;
+
+	// Use this for initialization
+	void Start () {
+        myCollider = this.gameObject.GetComponent<Collider2D>();
+        // The player never collides with its own shield.
+        Physics2D.IgnoreCollision(myCollider, Player.instance.GetComponent<Collider2D>());
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	    
+        if(Input.GetMouseButton(1) && myCollider.enabled == false)
+        {
+            myCollider.enabled = true;
+        }
+        else if(!Input.GetMouseButton(1) && myCollider.enabled == true)
+        {
+            myCollider.enabled = false;
+        }
+
+	}
+
+    void OnCollisionEnter2D(Collision2D collision)
+    {
+        // Anything that is not a Kutya is ignored from its first contact on, so after that it
+        // passes through the shield.
+        if (collision.collider.GetComponent<Kutya>() == null)
+        {
+            Physics2D.IgnoreCollision(collision.collider, myCollider);
+        }
+    }
+}
