@@ -60,7 +60,7 @@ public class AchivementHandler : MonoBehaviour {
 
             // atszaladRoutine is never reset to null, so the run-past check can start the
             // coroutine only once per object lifetime.
-            if ((Player.instance != null && Player.instance.gameObject.activeSelf == true) && psychoMuterObj.activeSelf && Player.instance.running && Player.instance.state == PlayerState.itt && tovabbMegy == true && atszaladRoutine == null) {
+            if ((Player.instance != null && Player.instance.gameObject.activeSelf == true) && psychoMuterObj.activeSelf && Player.instance.running && Player.instance.state == Player.State.Natural && tovabbMegy == true && atszaladRoutine == null) {
                 atszaladRoutine = StartCoroutine(AtszaladEnum());
             }
         }

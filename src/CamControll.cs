@@ -256,7 +256,7 @@ public class CamControll : MonoBehaviour
 		Vector3 vecx = target.transform.position;
 		if (Player.instance != null)
 		{
-			if (Player.instance.state == Player.StateToggler.normal)
+			if (Player.instance.state == Player.State.Natural)
 			{
 				if (HInput.Key("Left") && HInput.Key("Futas")) // ELŐRE FUTÁSKOR
 				{

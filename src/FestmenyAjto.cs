@@ -148,7 +148,7 @@ public class FestmenyAjto : MonoBehaviour {
     void Update() {
         // The prompt is hidden whenever the player leaves the default state, such as while in a
         // menu or talking.
-        if (textCanvas.activeSelf && Player.instance.state != Player.States.DEFAULT) {
+        if (textCanvas.activeSelf && Player.instance.state != Player.State.Natural) {
             textCanvas.SetActive(false);
         }
 

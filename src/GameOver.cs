@@ -27,7 +27,7 @@ public class GameOver : MonoBehaviour {
     public void ContinueButton()
     {
         GameLoader gL = new GameLoader();
-        SaveGame firstSave = gL.GetSaves()[0];
+        SavedGame firstSave = gL.GetSaves()[0];
         gL.LoadSave(firstSave);
     }
 

@@ -47,7 +47,7 @@ public class ItemInfo : MonoBehaviour {
 						if(TheGame.instance.pickedObj == null) {
 							// In Normal state the player speaks the info, and in Fly state
 							// NikiLegy does.
-							if(Player.instance != null && Player.instance.state == Player.State.Normal) {
+							if(Player.instance != null && Player.instance.state == Player.State.Natural) {
 								Player.instance.Say(itemInfo);
 							} else if(Player.instance.state == Player.State.Fly) {
 								NikiLegy.instance.Say(itemInfo);

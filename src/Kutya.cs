@@ -415,7 +415,7 @@ public class Kutya : MonoBehaviour
                           }
                           // The lunge needs the player within maxTav+3 of the dog's start, so a
                           // chained or leashed dog does not lunge out of its zone.
-                          if (PlayerDistance() < jumpTav && Vector3.Distance(startPos, Player.instance.transform.position)  < maxTav+3 && agressive && Player.instance.state == Player.State.Live)
+                          if (PlayerDistance() < jumpTav && Vector3.Distance(startPos, Player.instance.transform.position)  < maxTav+3 && agressive && Player.instance.state == Player.State.Natural)
                           {
                               SetState(State.Ugrik);
                               Morog(false);
@@ -679,7 +679,7 @@ public class Kutya : MonoBehaviour
     /// </summary>
     float PlayerDistance()
     {
-        if(Player.instance.state == Player.State.Live)
+        if(Player.instance.state == Player.State.Natural)
         {
             return Vector3.Distance(gameObject.transform.position, Player.instance.transform.position);
         }
@@ -721,7 +721,7 @@ public class Kutya : MonoBehaviour
     /// </summary>
     bool isPlayerLeft()
     {
-        if(Player.instance.state == Player.State.Live)
+        if(Player.instance.state == Player.State.Natural)
         {
             if (Player.instance.transform.position.x < gameObject.transform.position.x)
             {

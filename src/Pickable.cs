@@ -215,7 +215,7 @@ public class Pickable : MonoBehaviour
         {
             // Shows the prompt only if the player is Idle at the moment of entry; Player.instance
             // must exist even for a fakePlayer.
-            if (Player.instance.state == Player.State.Idle)
+            if (Player.instance.state == Player.State.Natural)
             {
                 haveText = true;
                 textCanvas.GetComponentInChildren<Text>(true).text = HInput.Filter(HInput.GetKey("Aktival").ToString()) + " - " + pickUpText;

@@ -580,7 +580,7 @@ public class PsychoFater : MonoBehaviour {
         {
             seePontencial -= 200;
         }
-        if (Player.instance != null && Player.instance.state == Player.State.Normal && Player.instance.myWeapon != null)
+        if (Player.instance != null && Player.instance.state == Player.State.Natural && Player.instance.myWeapon != null)
         {
             Weapon tool = Player.instance.myWeapon.GetComponent<Weapon>();
             // Right-clicking with this weapon sets the score to 200, which makes spotting certain
@@ -724,7 +724,7 @@ public class PsychoFater : MonoBehaviour {
         float tav = Vector3.Distance(gameObject.transform.position, Player.instance.transform.position);
         // The attack animation plays only while the player is within reachDistance, alive and in
         // the Normal state. Otherwise it is switched off every frame.
-        if (tav < reachDistance && Player.instance.health > 0 && Player.instance.state == Player.State.Normal)
+        if (tav < reachDistance && Player.instance.health > 0 && Player.instance.state == Player.State.Natural)
         {
             myAnim.SetBool("tamad", true);
         }

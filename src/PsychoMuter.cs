@@ -138,7 +138,7 @@ public class PsychoMuter : MonoBehaviour {
     void KillPlayer()
     {
         if (Player.instance.health > 0) { 
-            if (Player.instance.state == Player.State.Normal)
+            if (Player.instance.state == Player.State.Natural)
             {
                 if (!isPlayerFront()) Megfordul();
 
@@ -208,7 +208,7 @@ public class PsychoMuter : MonoBehaviour {
     {
         shootAudio.Play();
 
-        if (Player.instance.state == Player.State.Normal)
+        if (Player.instance.state == Player.State.Natural)
         {
             Player.instance.Shooted(this);
         } else
@@ -240,7 +240,7 @@ public class PsychoMuter : MonoBehaviour {
 	void RiasztoKurtHandle()
     {
         if(Player.instance != null) { 
-            if (Player.instance.state == Player.State.Normal) { 
+            if (Player.instance.state == Player.State.Natural) { 
                 if (Player.instance.myWeapon != null)
                 {
                     Weapon myW = Player.instance.myWeapon.GetComponent<Weapon>();

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class EventSave
+{
+    public string name;
+    public bool trigged;
+}

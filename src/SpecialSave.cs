@@ -1,0 +1,6 @@
+[System.Serializable]
+public class SpecialSave
+{
+    public string id;
+    public string value;
+}
