@@ -146,7 +146,7 @@ public class CamControll : MonoBehaviour
 
 		if (TheGame.playerControll == true)
 		{
-			if (HInput.KeyUp("SaveScreen") == true)
+			if (HInput.KeyUp("ScreenSave") == true)
 			{
 				SaveScreen();
 			}

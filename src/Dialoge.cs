@@ -325,6 +325,12 @@ public class DialogeEffect : object {
    case DEffect.startToAktival:
     targetGameObject.GetComponent<Dialoge> ().start = Dialoge.DialogeStart.Aktivalos;
     break;
+   case DEffect.startToAuto:
+    targetGameObject.GetComponent<Dialoge> ().start = Dialoge.DialogeStart.Automatikus;
+    break;
+   case DEffect.startToFeltetel:
+    targetGameObject.GetComponent<Dialoge> ().start = Dialoge.DialogeStart.Felteteles;
+    break;
    case DEffect.SetSpecialSave:
     SetSpecialSave ();
     break;

@@ -64,7 +64,7 @@ public class GameSaver : MonoBehaviour
         }
         else
         {
-            TheGame.instance.GameMessage("You can't save now.", 3f);
+            TheGame.instance.GameMessage("You Can't save now.", 3f);
         }
     }
 

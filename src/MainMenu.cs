@@ -96,8 +96,8 @@ public class MainMenu : MonoBehaviour {
 
     public void LoadFirstLevel(){
         if( TheGame.instance != null ){
-            // Destroy on the instance removes only that component. The object that holds it stays.
-            Destroy( TheGame.instance );
+            // The whole TheGame object goes, so DefaultLvlSetuper makes a fresh one.
+            Destroy( TheGame.instance.gameObject );
         }
 
         // A new SavedGame starts the game fresh.

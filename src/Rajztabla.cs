@@ -111,7 +111,7 @@ public class Rajztabla : MonoBehaviour {
 
     void BetuHelp(string letter)
     {
-        PlaceCardToSlot(letter[0]);
+        PlaceCardToSlot(letter[0], letter[0]);
 
         helpTime = origHelpTime;
         
@@ -284,7 +284,7 @@ public class Rajztabla : MonoBehaviour {
             {
                 
 
-                PlaceCardToSlot(t[0]);
+                PlaceCardToSlot(abc[i], t[0]);
             }
         }
     }
@@ -354,7 +354,7 @@ public class Rajztabla : MonoBehaviour {
             if (CanIUseThisLetter(rChar))
             {
                 letters.Remove(rChar);
-                PlaceCardToSlot(rChar);
+                PlaceCardToSlot(rChar, rChar);
             }
             else
             {
@@ -423,7 +423,7 @@ public class Rajztabla : MonoBehaviour {
         }
     }
 
-    void PlaceCardToSlot(char theLetter)
+    void PlaceCardToSlot(char theLetter, char cardLetter)
     {
         Transform slot = null;
         for (int i = 0; i < slotParent.transform.childCount; i++)
@@ -443,7 +443,7 @@ public class Rajztabla : MonoBehaviour {
         Transform card = null;
         for (int i = 0; i < kartyaParent.transform.childCount; i++)
         {
-            if (kartyaParent.transform.GetChild(i).GetComponent<BetuKartya>().letter == theLetter)
+            if (kartyaParent.transform.GetChild(i).GetComponent<BetuKartya>().letter == cardLetter)
             {
                 card = kartyaParent.transform.GetChild(i);
                 break;
@@ -452,7 +452,7 @@ public class Rajztabla : MonoBehaviour {
 
         if (card == null)
         {
-            Debug.Log("Hiba, kártya nem található. " + theLetter);
+            Debug.Log("Hiba, kártya nem található. " + cardLetter);
         }
 
         // Only a matching slot and card make the slot busy.
@@ -467,8 +467,8 @@ public class Rajztabla : MonoBehaviour {
 
         card.gameObject.GetComponent<RectTransform>().localPosition = oP;
 
-        // Passing the same letter twice reveals it in its own form and saves it.
-        ChangeLetter(theLetter, theLetter);
+        // Reveals the slot's letter as the card placed on it and saves it.
+        ChangeLetter(theLetter, cardLetter);
     }
 
     public void HideLetter(char origLetter)

@@ -85,8 +85,7 @@ public static class Steam {
 	}
 
 	public static bool isAchivementActivated( Achivement name ) {
-		// Passes the enum name, not the id from GetAchId, to GooglePlay.
-		return GooglePlay.instance.isAchActivated( name.ToString() );
+		return GooglePlay.instance.isAchActivated( GetAchId( name ) );
 	}
 
 	public static void ClearAchivement( Achivement name ) {

@@ -61,8 +61,8 @@ public class TextingCanvas : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Counts choices first to size the arrays; a choice that is not locked counts once for each
-	/// condition that passes, with no conditions meaning once.
+	/// Counts choices first to size the arrays; a choice that is not locked counts once when any
+	/// of its conditions passes, with no conditions meaning once.
 	/// </summary>
 	public void CreateButtons(Valasz[] valaszok, Dialoge dialoge) {
         int szamlalo = 0;
@@ -72,6 +72,7 @@ public class TextingCanvas : MonoBehaviour {
                     for (int k = 0; k < valaszok[i].feltetelek.Length; k++) {
                         if (valaszok[i].feltetelek[k].ItIsOk() && !valaszok[i].locked) {
                             szamlalo++;
+                            break;
                         }
                     }
                 } else {
@@ -91,6 +92,7 @@ public class TextingCanvas : MonoBehaviour {
                         if (valaszok[i].feltetelek[k].ItIsOk()) {
                             relValaszok[relevvaszokHany] = valaszok[i];
                             relevvaszokHany++;
+                            break;
                         }
 
                     }

@@ -338,6 +338,12 @@ public class TriggerZone : MonoBehaviour {
             case Specials.halfFlyTo:
                 Player.instance.SetHalfFly(false);
                 break;
+            case Specials.toFly:
+                Player.instance.SetNikiFly(true);
+                break;
+            case Specials.flyTo:
+                Player.instance.SetNikiFly(false);
+                break;
         }
 
 		//special save

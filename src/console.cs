@@ -908,10 +908,7 @@ public class Console : MonoBehaviour
 	}
 
 	private void SaveGame(){
-		TheGame.SaveAll();
-
-		var gs = new GameSaver();
-		gs.QuickSave();
+		TheGame.instance.QuickSave();
 	}
 
 	private void EditorLight(string[] orders){

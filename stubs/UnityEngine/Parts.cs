@@ -40,7 +40,16 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public void SetInteger(string name, int value) => parameters[name] = value;
-        public void SetTrigger(string name) => parameters[name] = true;
+        /// <summary>Host: the animation that a trigger starts calls this method on the animator's object (an animation event).</summary>
+        public void OnTrigger(string trigger, string method) => events.Add(new[] { trigger, method });
+        public List<string[]> events = new List<string[]>();
+
+        public void SetTrigger(string name)
+        {
+            parameters[name] = true;
+            foreach (string[] e in events.Where(e => e[0] == name).ToList()) gameObject.SendMessage(e[1]);
+        }
+
         public void ResetTrigger(string name) => parameters[name] = false;
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
         public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0;
