@@ -41,9 +41,10 @@ public class GameLoader {
     public List<SavedGame> GetSaves () {
         string path = Application.persistentDataPath;
         path += "/Saves";
+        List<SavedGame> savedGames = new List<SavedGame> ();
+        if (!Directory.Exists (path)) return savedGames;
         DirectoryInfo dirinfo = new DirectoryInfo (path);
         FileInfo[] info = dirinfo.GetFiles ("*.sav");
-        List<SavedGame> savedGames = new List<SavedGame> ();
         BinaryFormatter formatter = new BinaryFormatter ();
         for (int i = 0; i < info.Length; i++) {
 

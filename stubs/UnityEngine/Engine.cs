@@ -52,6 +52,7 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene, prefab and coroutine: a fresh engine for the next test.</summary>
         public static void Reset()
         {
+            foreach (GameObject g in objects) { g.destroyed = true; g.components.ForEach(c => c.destroyed = true); }
             objects.Clear(); coroutines.Clear(); prefabs.Clear(); builders.Clear(); destroyQueue.Clear();
             Physics2D.Reset(); Input.Reset(); Time.Reset();
             pendingScene = null; activeScene = ""; quitRequested = false; frameCount = 0; deferred = 0;
@@ -512,7 +513,10 @@ namespace UnityEngine
         public static Object[] FindObjectsOfTypeAll(Type type)
         {
             IEnumerable<Object> all = EngineHost.objects.Where(g => !g.destroyed).SelectMany(g => g.components.Cast<Object>().Prepend(g));
-            return all.Where(type.IsInstanceOfType).ToArray();
+            Object[] found = all.Where(type.IsInstanceOfType).ToArray();
+            Array typed = Array.CreateInstance(type, found.Length);
+            Array.Copy(found, typed, found.Length);
+            return (Object[])typed;
         }
     }
 

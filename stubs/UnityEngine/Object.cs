@@ -161,14 +161,17 @@ namespace UnityEngine
             foreach (Transform child in trans.children.ToArray()) child.gameObject.BroadcastMessage(method, value, options);
         }
 
-        /// <summary>An active object by name, or by a path from an active root (the last parts may be inactive).</summary>
+        /// <summary>
+        /// An active object by name, or by a path whose first part is active (a root when the path
+        /// starts with '/'); the parts after it may be inactive.
+        /// </summary>
         public static GameObject Find(string name)
         {
             if (name.Contains('/'))
             {
                 string path = name.TrimStart('/');
                 int slash = path.IndexOf('/');
-                foreach (GameObject root in EngineHost.SceneObjects().Where(g => g.trans.parent == null && g.activeSelf && g.name == path.Substring(0, slash)))
+                foreach (GameObject root in EngineHost.SceneObjects().Where(g => (g.trans.parent == null || !name.StartsWith("/")) && g.activeInHierarchy && g.name == path.Substring(0, slash)))
                 {
                     Transform found = root.trans.Find(path.Substring(slash + 1));
                     if (found != null) return found.gameObject;
