@@ -9,7 +9,6 @@ using UnityEngine.UI;
 /// up (names, paths, tags, components and the fields they read) and nothing else.
 /// The screen canvases (touch controls, inventory, pause menu) hang on the camera, as a
 /// screen-space canvas follows it in the engine; one canvas unit is one pixel of a 1920x1080 screen.
-/// GUI is a root of its own: the stand-in finds "GUI/Canvas/..." paths only from a root.
 /// </summary>
 public static class LevelScene
 {
@@ -22,7 +21,7 @@ public static class LevelScene
         Transform main = new GameObject("Main").transform;
 
         // GUI: the logos, the blood pulse and the game message line.
-        Transform gui = Obj("Canvas", new GameObject("GUI").transform, typeof(RectTransform), typeof(Canvas)).transform;
+        Transform gui = Obj("Canvas", Obj("GUI", main).transform, typeof(RectTransform), typeof(Canvas)).transform;
         Obj("saveLogo", gui, typeof(RectTransform), typeof(Image)).SetActive(false);
         Obj("cantSaveLogo", gui, typeof(RectTransform), typeof(Image)).SetActive(false);
         GameObject bloodEye = Obj("bloodEye", gui, typeof(RectTransform), typeof(RawImage), typeof(Animator), typeof(AudioSource));
@@ -48,11 +47,13 @@ public static class LevelScene
         p.tag = "Player";
         p.transform.position = new Vector3(0, 2, 0);
         p.GetComponent<BoxCollider2D>().size = new Vector2(1, 3.2f);
-        p.GetComponent<BoxCollider2D>().offset = new Vector2(0, 0.1f);
+        // Its bottom at the feet, 1.7 below the pivot, where the scripts' ground box and rays are.
+        p.GetComponent<BoxCollider2D>().offset = new Vector2(0, -0.1f);
         p.GetComponent<Rigidbody2D>().isKinematic = true;
         p.animator = p.GetComponent<Animator>();
-        // In the game an animation event of the swing calls CsapasOn (the stand-in has no event for its end).
+        // In the game animation events of the swing call CsapasOn, and CsapasOff at its end.
         p.animator.OnTrigger("csap", "CsapasOn");
+        p.animator.OnTrigger("csap", "CsapasOff", 0.5f);
         p.stepAudioSource = p.GetComponent<AudioSource>();
         p.stepSounds = Enumerable.Range(0, 5).Select(i => new AudioClip("lepes" + i, 0.3f)).ToArray();
         p.hungry = "Éhes vagyok.";
@@ -124,6 +125,41 @@ public static class LevelScene
         pick.textCanvas = PromptCanvas(pick.transform);
         Obj("csillogas", pick.transform, typeof(ParticleSystem));
 
+        // Left of the start: a hiding place, a switch with the lamp it turns, a box to push and a
+        // one-way platform.
+        EnterinZoneForHideingZone hide = Obj<EnterinZoneForHideingZone>("rejtekhely01", main, typeof(BoxCollider2D));
+        hide.tag = "hideingZone";
+        hide.transform.position = new Vector3(-4, 2, 0);
+        hide.GetComponent<BoxCollider2D>().isTrigger = true;
+        hide.GetComponent<BoxCollider2D>().size = new Vector2(2, 3.2f);
+        hide.canvas = PromptCanvas(hide.transform).GetComponent<Canvas>();
+        hide.textObj = hide.canvas.GetComponentInChildren<Text>(true);
+
+        GameObject wallLamp = Obj("faliLampa01", main, typeof(Light));
+        wallLamp.transform.position = new Vector3(-8, 5, 0);
+        Kapcsolo sw = Obj<Kapcsolo>("kapcsolo01", main, typeof(BoxCollider2D));
+        sw.tag = "switch";
+        sw.transform.position = new Vector3(-8, 2, 0);
+        sw.GetComponent<BoxCollider2D>().isTrigger = true;
+        sw.textCanvas = PromptCanvas(sw.transform);
+        sw.kapcsoltObjs = new[] { wallLamp };
+        sw.setActive = true;
+
+        Tolhato box = Obj<Tolhato>("doboz01", main, typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(AudioSource));
+        box.tag = "tolhato";
+        box.transform.position = new Vector3(-14, 0.8f, 0);
+        box.audioSource = box.GetComponent<AudioSource>();
+        box.audioSource.clip = new AudioClip("huzas", 1);
+        box.textCanvas = PromptCanvas(box.transform);
+
+        BoxCollider2D platform = Obj<BoxCollider2D>("platform01", main, typeof(Platform));
+        platform.tag = "talaj";
+        platform.gameObject.layer = LayerMask.NameToLayer("Rayer");
+        platform.transform.position = new Vector3(-20, 4.7f, 0);
+        platform.transform.localScale = new Vector3(4, 1, 1);
+        platform.size = new Vector2(1, 0.6f);
+        platform.GetComponent<Platform>().ecollider = platform;
+
         // The camera, with its loading screen, blinks, listener and the screen canvases.
         Camera cam = Obj<Camera>("Main Camera", main, typeof(AudioSource), typeof(CamControll));
         cam.tag = "MainCamera";
@@ -132,6 +168,7 @@ public static class LevelScene
         CamControll cc = cam.GetComponent<CamControll>();
         cc.target = p.gameObject;
         cc.source = cam.GetComponent<AudioSource>();
+        cc.source.clip = new AudioClip("renges", 2);
         cc.audioListener = Obj("AudioListener", cam.transform, typeof(AudioListener));
         cc.cameraBlinks = Obj<Animator>("blinks", cam.transform, typeof(RawImage));
         cc.blinkObject = cc.cameraBlinks.GetComponent<RawImage>();
@@ -240,6 +277,12 @@ public static class LevelScene
         pause.exitToDesktopButton = Button("kilepes", pause.menu1, -200, "Kilépés", "AppExit");
         pause.menu2 = Obj("menu2", pause.pauseMenuCanvas.transform, typeof(RectTransform));
         pause.inputText = Obj<Text>("inputText", pause.menu2.transform, typeof(RectTransform));
+        // A tap on the save name opens the on-screen keyboard.
+        pause.inputText.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(400, 60);
+        GUIButton nameButton = pause.inputText.gameObject.AddComponent<GUIButton>();
+        nameButton.targetObj = pause.gameObject;
+        nameButton.message = "SaveNameTextTapped";
+        nameButton.value = string.Empty;
         pause.saveDateText = Obj<Text>("saveDateText", pause.menu2.transform, typeof(RectTransform));
         pause.saveDateText.transform.localPosition = new Vector3(0, 100, 0);
         pause.gameSaveButton = Button("mentesGomb", pause.menu2, -100, "Mentés", "SaveGameButton");
@@ -279,6 +322,8 @@ public static class LevelScene
         con.harsPrefab = Prefab("hars");
         FPS fps = Obj<FPS>("FPS", con.transform, typeof(RectTransform), typeof(Text));
         fps.textObj = fps.GetComponent<Text>();
+        TimeSinceStart time = Obj<TimeSinceStart>("TimeSinceStart", con.transform, typeof(RectTransform), typeof(Text));
+        time.thisText = time.GetComponent<Text>();
 
         // Creates TheGame for a new game or sets the level up from the current save.
         DefaultLvlSetuper setup = Obj<DefaultLvlSetuper>("DefaultLvlSetuper", main, typeof(AudioSource));
@@ -289,6 +334,33 @@ public static class LevelScene
         setup.backgroundAudioSource = setup.GetComponent<AudioSource>();
         setup.backgroundAudioSource.clip = new AudioClip("hatterZaj", 60);
         setup.backgroundAudioSource.loop = true;
+
+        // A use point with the fly charm, built after the setuper: its Start reads the options the
+        // setuper's Start sets up.
+        PlayerActivator charm = Obj<PlayerActivator>("legyKabalaHely", main, typeof(BoxCollider2D));
+        charm.transform.position = new Vector3(20, 2, 0);
+        charm.GetComponent<BoxCollider2D>().isTrigger = true;
+        charm.thisItem = new ShortItem("legyKabala", 1);
+        charm.hideIfPick = false;
+        charm.textCanvas = PromptCanvas(charm.transform);
+
+        // A zone that turns the heroine into the half fly, and one higher up that the half fly
+        // flies into to turn back.
+        foreach ((string name, float y, TriggerZone.Specials special) in new[] { ("halfFlyZone", 2f, TriggerZone.Specials.toHalfFly), ("halfFlyEndZone", 9f, TriggerZone.Specials.halfFlyTo) })
+        {
+            TriggerZone zone = Obj<TriggerZone>(name, main, typeof(BoxCollider2D));
+            zone.transform.position = new Vector3(26, y, 0);
+            zone.GetComponent<BoxCollider2D>().isTrigger = true;
+            zone.fakePlayer = special == TriggerZone.Specials.halfFlyTo;
+            zone.special = special;
+            zone.haveItems = new List<ShortItem>();
+            zone.dontHaveItems = new List<ShortItem>();
+            zone.removeItems = new List<ShortItem>();
+            zone.addItems = new List<ShortItem>();
+            zone.enableObjects = new List<GameObject>();
+            zone.disableObjects = new List<GameObject>();
+            zone.saveInventory = zone.loadInventory = string.Empty;
+        }
     }
 
     /// <summary>The TheGame prefab: the game object itself, its saver, the item templates and the cook book.</summary>
@@ -299,11 +371,15 @@ public static class LevelScene
         game.items = new List<Item>
         {
             new Item("oilLampOn", 1, Pic(), null, "Olajlámpa", "Egy régi olajlámpa, még világít."),
+            // The unlit lamp that a zone putting the light out gives back for the lit one.
+            new Item("oilLamp", 1, Pic(), null, "Olajlámpa", "Egy régi olajlámpa, nem világít."),
             new Item("mandarin", 1, Pic(), null, "Mandarin", "Finom, lédús mandarin."),
             new Item("kulcs", 1, Pic(), null, "Kulcs", "Egy rozsdás kulcs."),
             new Item("madzag", 1, Pic(), null, "Madzag", "Egy darab erős madzag."),
             new Item("kulcsMadzagon", 1, Pic(), null, "Kulcs madzagon", "Így nem fogom elveszíteni."),
             new Item("matchete", 1, Pic(), null, "Bozótvágó", "Éles bozótvágó kés."),
+            new Item("legyKabala", 1, Pic(), null, "Légykabala", "Egy légy alakú kabala."),
+            new Item("legyKabalaOff", 1, Pic(), null, "Légykabala", "Egy légy alakú kabala."),
         };
         game.cookBook = new CookBook
         {
@@ -316,7 +392,7 @@ public static class LevelScene
         game.handCursor = new Texture2D(8, 8);
         game.seeCursor = new Texture2D(8, 8);
         game.handOrSeeCursor = new Texture2D(8, 8);
-        game.fegyverek = new[] { "matchete", "pajzs" }.Select(name =>
+        game.fegyverek = new[] { "matchete", "pajzs", "handLamp", "riasztokurt" }.Select(name =>
         {
             Weapon w = Obj<Weapon>(name, null, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(AudioSource), typeof(Animator));
             w.tag = "fegyver";
@@ -331,6 +407,13 @@ public static class LevelScene
                 Pajzs pajzs = w.gameObject.AddComponent<Pajzs>();
                 pajzs.szikrak = Obj("szikrak", w.transform, typeof(ParticleSystem));
                 pajzs.szikrak.SetActive(false);
+            }
+            if (name == "handLamp")
+            {
+                HandLamp lamp = w.gameObject.AddComponent<HandLamp>();
+                lamp.myAnimator = w.animator;
+                lamp.weapon = w;
+                lamp.spotlight = Obj<Light>("spotlight", w.transform);
             }
             return w.gameObject;
         }).ToArray();
@@ -352,9 +435,13 @@ public static class LevelScene
         rag.headShotVer.SetActive(false);
         rag.ignoreListA = new Collider2D[0];
         rag.ignoreListB = new Collider2D[0];
+        // The torso and the head that a dog carries off (Kutya).
+        Obj("Niki_Torzo", rag.transform, typeof(Rigidbody2D));
+        Obj("Niki_head", rag.transform, typeof(Rigidbody2D));
 
         Obj("dropLight", h, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(Light));
-        Obj("halfFly", h, typeof(Animator), typeof(BoxCollider2D), typeof(PlayerHalfFly)).tag = "fakePlayer";
+        Obj("halfFly", h, typeof(Animator), typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(PlayerHalfFly)).tag = "fakePlayer";
+        h.Find("halfFly").GetComponent<Rigidbody2D>().isKinematic = true;
         Obj("flyHead", h, typeof(Animator), typeof(BoxCollider2D), typeof(NikiFlyHead)).tag = "fakePlayer";
         Obj<NikiLegyExplode>("flyExplode", h).parts = new GameObject[0];
         NikiLegy fly = Obj<NikiLegy>("flyNiki", h, typeof(Animator), typeof(BoxCollider2D));
@@ -368,7 +455,9 @@ public static class LevelScene
             Obj(drop, h, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(SpriteRenderer));
         }
         Obj<Hars>("hars", h, typeof(Animator)).animator = h.Find("hars").GetComponent<Animator>();
-        DialogeButton dialogeButton = Obj<DialogeButton>("dialogeButton", h, typeof(RectTransform), typeof(Text), typeof(BoxCollider2D));
+        // No collider: the button finds the pointer over its own rect, and a collider would send
+        // it a second OnMouseUp for the same click.
+        DialogeButton dialogeButton = Obj<DialogeButton>("dialogeButton", h, typeof(RectTransform), typeof(Text));
         dialogeButton.text = dialogeButton.GetComponent<Text>();
         // Built after the button it uses.
         fly.myTextingCanvas = Bubble(fly.transform, dialogeButton.gameObject);

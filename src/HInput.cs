@@ -133,6 +133,7 @@ public static class HInput
 					return true;
 				}
 				break;
+			case "Tart":
 			case "Down":
 				if (MobilControll.joystick.isDownUp ()) {
 					return true;
@@ -185,6 +186,8 @@ public static class HInput
 					return true;
 				}
 				break;
+			// Holding a box to push or pull it (Tart) is the joystick's Down band.
+			case "Tart":
 			case "Down":
 				if (MobilControll.joystick.isDown ()) {
 					return true;

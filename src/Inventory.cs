@@ -282,9 +282,10 @@ public class Inventory : MonoBehaviour {
 	/// </summary>
 	public void LangReset( ){
 		for( int i = 0; i < inInventory.Count; i++ ){
-			// Replaces each entry with a fresh item, so any counts held by the old objects are not
-			// carried over here.
+			// Replaces each entry with a fresh item in the current language, keeping its count.
+			int count = inInventory[ i ].count;
 			inInventory[ i ] = TheGame.instance.GetItem( inInventory[ i ].id );
+			inInventory[ i ].count = count;
 		}
 
 		ReOrderSlots();

@@ -18,6 +18,7 @@ public class ObjectSave
     public string xRot;
     public string yRot;
     public string zRot;
+    public string wRot;
 
     public bool visible;
     // Animator fullPathHash as a string, null when not saved.

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shield held with the right mouse button; it blocks only objects that carry Kutya.
+/// Shield held with Csap; it blocks only objects that carry Kutya.
 /// </summary>
 public class Pajzs : MonoBehaviour {
 
@@ -19,11 +19,11 @@ public class Pajzs : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 	    
-        if(Input.GetMouseButton(1) && myCollider.enabled == false)
+        if(HInput.Key("Csap") && myCollider.enabled == false)
         {
             myCollider.enabled = true;
         }
-        else if(!Input.GetMouseButton(1) && myCollider.enabled == true)
+        else if(!HInput.Key("Csap") && myCollider.enabled == true)
         {
             myCollider.enabled = false;
         }

@@ -482,6 +482,7 @@ public class TheGame : MonoBehaviour {
         time = time.Replace(" ", "_");
         time = time.Replace(":", "-");
         string path = Application.persistentDataPath;
+        Directory.CreateDirectory(path + "/Screenshots");
         FileStream file = new FileStream(path + "/Screenshots/TheOverdreamer_" + time + ".png" , FileMode.Create);
 
         Texture2D tex = new Texture2D(Screen.width, Screen.height, TextureFormat.ARGB32, false, false);
@@ -677,13 +678,13 @@ public class TheGame : MonoBehaviour {
 
                     if (obj.xRot != null)
                     {
-                        // Only x, y and z are overwritten, and w is kept from the current
-                        // rotation, so the stored components are mixed with the current w rather
-                        // than forming a full saved quaternion.
+                        // All four saved components are put back, forming the full saved
+                        // quaternion.
                         Quaternion rot = aObj.transform.rotation;
                         rot.x = float.Parse(obj.xRot);
                         rot.y = float.Parse(obj.yRot);
                         rot.z = float.Parse(obj.zRot);
+                        rot.w = float.Parse(obj.wRot);
                         aObj.transform.rotation = rot;
                     }
 
@@ -821,6 +822,7 @@ public class TheGame : MonoBehaviour {
             os.xRot = obj.transform.rotation.x.ToString();
             os.yRot = obj.transform.rotation.y.ToString();
             os.zRot = obj.transform.rotation.z.ToString();
+            os.wRot = obj.transform.rotation.w.ToString();
         }
         os.visible = obj.activeSelf;
 

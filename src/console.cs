@@ -439,6 +439,7 @@ public class Console : MonoBehaviour
 			doorNo = int.Parse(texts[1]);
 		}
 
+		if(TheGame.curSave.playerSave == null) Player.instance.Save();
 		TheGame.curSave.playerSave.doorNo = doorNo;
 		AddText("<color=green>LVL RELOAD</color>");
 		SceneManager.LoadScene(SceneManager.GetActiveScene().name);

@@ -26,8 +26,9 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
         internal static string activeScene = "";
-        static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
+        static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase);
         static readonly List<(Object obj, float time)> destroyQueue = new List<(Object, float)>();
+        static readonly List<(float time, Action action)> timers = new List<(float, Action)>();
         static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
         static string pendingScene;
         static bool inEndOfFrame;
@@ -53,7 +54,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject g in objects) { g.destroyed = true; g.components.ForEach(c => c.destroyed = true); }
-            objects.Clear(); coroutines.Clear(); prefabs.Clear(); builders.Clear(); destroyQueue.Clear();
+            objects.Clear(); coroutines.Clear(); prefabs.Clear(); builders.Clear(); destroyQueue.Clear(); timers.Clear();
             Physics2D.Reset(); Input.Reset(); Time.Reset();
             pendingScene = null; activeScene = ""; quitRequested = false; frameCount = 0; deferred = 0;
             Screen.width = 1280; Screen.height = 720;
@@ -93,9 +94,10 @@ namespace UnityEngine
             ForEachBehaviour("Update");
             Mouse.Update();
             Resume(c => c.frame < frameCount && Ready(c));
+            foreach (var t in timers.Where(t => Time.time >= t.time).ToList()) { timers.Remove(t); t.action(); }
             ForEachBehaviour("LateUpdate");
             inEndOfFrame = true;
-            Resume(c => c.wait is WaitForEndOfFrame && !c.inEnd);
+            Resume(c => c.wait is WaitForEndOfFrame && !(c.inEnd && c.frame == frameCount));
             inEndOfFrame = false;
             ProcessDestroys();
             if (pendingScene != null) DoSceneLoad();
@@ -109,6 +111,9 @@ namespace UnityEngine
             WaitForFixedUpdate _ => false,
             _ => true,
         };
+
+        /// <summary>Runs an action once the scaled time has passed, with that frame's coroutines.</summary>
+        internal static void After(float seconds, Action action) => timers.Add((Time.time + seconds, action));
 
         internal static IEnumerable<GameObject> SceneObjects() => objects.Where(g => !g.isAsset && !g.destroyed).ToList();
 

@@ -102,6 +102,12 @@ namespace UnityEngine
 
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
+        internal Quaternion Normalized()
+        {
+            float m = MathF.Sqrt(x * x + y * y + z * z + w * w);
+            return m < 1e-8f ? identity : new Quaternion(x / m, y / m, z / m, w / m);
+        }
+
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
             a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
             a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,

@@ -122,8 +122,9 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
-            List<T> found = new List<T>();
-            Collect(this, includeInactive, found);
+            // The object itself is always searched, even when inactive, as in the engine.
+            List<T> found = new List<T>(components.OfType<T>());
+            foreach (Transform child in trans.children.ToArray()) Collect(child.gameObject, includeInactive, found);
             return found.ToArray();
         }
 
@@ -321,7 +322,7 @@ namespace UnityEngine
 
         public Vector3 localPosition { get => localPos; set => localPos = value; }
         public Vector3 localScale { get => localScl; set => localScl = value; }
-        public Quaternion localRotation { get => localRot; set => localRot = value; }
+        public Quaternion localRotation { get => localRot; set => localRot = value.Normalized(); }
         public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 
@@ -330,7 +331,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get => parentT == null ? localRot : parentT.rotation * localRot;
-            set => localRot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
+            set => localRot = (parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value).Normalized();
         }
 
         public Vector3 position

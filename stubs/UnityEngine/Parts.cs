@@ -2,6 +2,7 @@
 // lights, renderers, camera, canvas, textures and sprites), the on-screen keyboard and Social.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using StbImageWriteSharp;
@@ -40,14 +41,19 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public void SetInteger(string name, int value) => parameters[name] = value;
-        /// <summary>Host: the animation that a trigger starts calls this method on the animator's object (an animation event).</summary>
-        public void OnTrigger(string trigger, string method) => events.Add(new[] { trigger, method });
+        /// <summary>Host: the animation that a trigger starts calls this method on the animator's object (an animation event), delaySeconds after the trigger (0: at once).</summary>
+        public void OnTrigger(string trigger, string method, float delaySeconds = 0) => events.Add(new[] { trigger, method, delaySeconds.ToString(CultureInfo.InvariantCulture) });
         public List<string[]> events = new List<string[]>();
 
         public void SetTrigger(string name)
         {
             parameters[name] = true;
-            foreach (string[] e in events.Where(e => e[0] == name).ToList()) gameObject.SendMessage(e[1]);
+            foreach (string[] e in events.Where(e => e[0] == name).ToList())
+            {
+                float delay = float.Parse(e[2], CultureInfo.InvariantCulture);
+                if (delay <= 0) gameObject.SendMessage(e[1]);
+                else EngineHost.After(delay, () => { if (!destroyed && isActiveAndEnabled) gameObject.SendMessage(e[1]); });
+            }
         }
 
         public void ResetTrigger(string name) => parameters[name] = false;
