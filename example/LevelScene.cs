@@ -380,6 +380,7 @@ public static class LevelScene
             new Item("matchete", 1, Pic(), null, "Bozótvágó", "Éles bozótvágó kés."),
             new Item("legyKabala", 1, Pic(), null, "Légykabala", "Egy légy alakú kabala."),
             new Item("legyKabalaOff", 1, Pic(), null, "Légykabala", "Egy légy alakú kabala."),
+            new Item("gally", 1, Pic(), null, "Gally", "Egy száraz gally."),
         };
         game.cookBook = new CookBook
         {

@@ -222,12 +222,6 @@ public class Dialoge : MonoBehaviour {
     }
     if (nextText == "END") {
      Stop ();
-     if (endEffect.Length > 0) {
-      for (int j = 0; j < endEffect.Length; j++) {
-
-       endEffect[j].Do ();
-      }
-     }
     } else {
      for (int i = 0; i < this.szovegek.Length; i++) {
       if (szovegek[i].id == nextText) {

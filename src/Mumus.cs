@@ -130,8 +130,8 @@ public class Mumus : MonoBehaviour
         spriteRenderers = GetAllSprites(gameObject);
         particleSystems = GetAllParticleSystem(gameObject);
 
-        SetState(state);
         doors = GameObject.FindGameObjectsWithTag("mumusSzekreny");
+        SetState(state);
     }
 
     // Update is called once per frame

@@ -455,10 +455,11 @@ public class Rajztabla : MonoBehaviour {
             Debug.Log("Hiba, kártya nem található. " + cardLetter);
         }
 
-        // Only a matching slot and card make the slot busy.
+        // Only a matching slot and card make the slot busy, holding that card.
         if (slot != null && card != null)
         {
             slot.gameObject.GetComponent<KartyaSlot>().busy = true;
+            slot.gameObject.GetComponent<KartyaSlot>().curLetter = cardLetter;
         }
 
         Vector3 oP = slot.gameObject.GetComponent<RectTransform>().localPosition;

@@ -136,7 +136,7 @@ public class ZongoraPok : MonoBehaviour
                 break;
             case State.ELES:
                 // The first note of the timed round starts the clock; its window opens after 2 /
-                // hanyad of the next note minus half of errorTime.
+                // hanyad of this note minus half of errorTime.
                 if (kottaIndex == 0)
                 {
                     if(IsItPressed(bociBoci[0].code))
@@ -146,7 +146,7 @@ public class ZongoraPok : MonoBehaviour
                         fogLegy.GoTo(GetFogByChar(bociBoci[kottaIndex].code).transform.localPosition, 0.1f);
                         // Example: hanyad 4 and errorTime 0.5 give a window from 0.25 s to 0.75 s
                         // after this press.
-                        minTime = timeFromEnable + 2f / bociBoci[kottaIndex].hanyad - errorTime / 2;
+                        minTime = timeFromEnable + 2f / bociBoci[0].hanyad - errorTime / 2;
                         maxTime = minTime + errorTime;
                     }
                     else if(WhatPressed() != KeyCode.None)

@@ -16,6 +16,11 @@ public abstract class EngineTest : IDisposable
     protected EngineTest()
     {
         EngineHost.Reset();
+        // The game's static fields start again from their initial values, as in a new process.
+        foreach (Type t in typeof(TheGame).Assembly.GetTypes().Where(t => t.TypeInitializer != null && !t.IsGenericTypeDefinition))
+        {
+            t.TypeInitializer.Invoke(null, null);
+        }
         EngineHost.log = log.Add;
         Application.persistentDataPath = dataDir;
         Directory.CreateDirectory(dataDir);
