@@ -444,7 +444,9 @@ public static class LevelScene
         Obj("halfFly", h, typeof(Animator), typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(PlayerHalfFly)).tag = "fakePlayer";
         h.Find("halfFly").GetComponent<Rigidbody2D>().isKinematic = true;
         Obj("flyHead", h, typeof(Animator), typeof(BoxCollider2D), typeof(NikiFlyHead)).tag = "fakePlayer";
-        Obj<NikiLegyExplode>("flyExplode", h).parts = new GameObject[0];
+        // The burst fly's pieces: each is thrown by its body and faded through its sprite.
+        NikiLegyExplode burst = Obj<NikiLegyExplode>("flyExplode", h);
+        burst.parts = Enumerable.Range(0, 2).Select(i => Obj("flyPart" + i, burst.transform, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(SpriteRenderer))).ToArray();
         NikiLegy fly = Obj<NikiLegy>("flyNiki", h, typeof(Animator), typeof(BoxCollider2D));
         fly.tag = "fakePlayer";
         fly.myAktiveCollider = fly.GetComponent<BoxCollider2D>();
@@ -489,7 +491,7 @@ public static class LevelScene
 
     static Sprite Pic() => Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), new Vector2(0.5f, 0.5f));
 
-    static GameObject Obj(string name, Transform parent, params Type[] components)
+    public static GameObject Obj(string name, Transform parent, params Type[] components)
     {
         GameObject g = new GameObject(name);
         foreach (Type t in components) g.AddComponent(t);
@@ -497,6 +499,6 @@ public static class LevelScene
         return g;
     }
 
-    static T Obj<T>(string name, Transform parent, params Type[] more) where T : Component =>
-        (T)Obj(name, parent, more.Prepend(typeof(T)).ToArray()).GetComponent(typeof(T));
+    public static T Obj<T>(string name, Transform parent, params Type[] more) where T : Component =>
+        (T)Obj(name, parent, more.Append(typeof(T)).ToArray()).GetComponent(typeof(T));
 }

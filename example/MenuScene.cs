@@ -78,7 +78,7 @@ public static class MenuScene
         Button("LoadBackButton", menu.loadGameCanvas, -900, "Vissza", menuObj, "GameLoadBackButton");
     }
 
-    static GameObject Ui(string name, Transform parent, float x, float y)
+    public static GameObject Ui(string name, Transform parent, float x, float y)
     {
         GameObject g = new GameObject(name);
         g.AddComponent<RectTransform>();

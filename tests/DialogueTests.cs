@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static LevelScene;
 
 /// <summary>Jobs 26-32: dialogue, say and trigger zones, cutscenes, the code panel, the piano, the drawing board, the painting door and the Mario box.</summary>
 public class DialogueTests : EngineTest
@@ -11,17 +12,6 @@ public class DialogueTests : EngineTest
     static Player Niki => Player.instance;
     static Transform Screen => GameObject.Find("ScreenCanvas").transform;
     static Vector3 ScreenOf(Vector3 world) => Camera.main.WorldToScreenPoint(world);
-
-    static GameObject Obj(string name, Transform parent, params Type[] parts)
-    {
-        GameObject g = new GameObject(name);
-        foreach (Type t in parts) g.AddComponent(t);
-        if (parent != null) g.transform.SetParent(parent, false);
-        return g;
-    }
-
-    static T Obj<T>(string name, Transform parent, params Type[] parts) where T : Component =>
-        (T)Obj(name, parent, parts.Append(typeof(T)).ToArray()).GetComponent(typeof(T));
 
     /// <summary>A trigger box where the heroine stands.</summary>
     static T Zone<T>(string name, params Type[] parts) where T : Component
@@ -50,14 +40,6 @@ public class DialogueTests : EngineTest
         EngineHost.Run(0.05f);
         Input.SetTouch(1, null);
         EngineHost.Run(0.1f);
-    }
-
-    static void Tap()
-    {
-        Input.SetTouch(0, new Vector2(200, 200));
-        EngineHost.Step();
-        Input.SetTouch(0, null);
-        EngineHost.Run(0.05f);
     }
 
     static void MouseAt(Vector3 world)

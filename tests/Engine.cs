@@ -39,6 +39,15 @@ public abstract class EngineTest : IDisposable
         Program.Do("wait 31");
     }
 
+    /// <summary>A short tap on the joystick area: "Aktival".</summary>
+    protected static void Tap()
+    {
+        Input.SetTouch(0, new Vector2(200, 200));
+        EngineHost.Step();
+        Input.SetTouch(0, null);
+        EngineHost.Run(0.05f);
+    }
+
     protected string[] Saves(string pattern = "*.sav") =>
         Directory.Exists(Path.Combine(dataDir, "Saves")) ? Directory.GetFiles(Path.Combine(dataDir, "Saves"), pattern) : new string[0];
 

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static MenuScene;
 
 public class MenuTests : EngineTest
 {
@@ -172,15 +173,6 @@ public class MenuTests : EngineTest
         Assert.Equal(quits, EngineHost.quitRequested);
         Assert.Equal(timeScale, Time.timeScale);
         Assert.Empty(Errors);
-    }
-
-    static GameObject Ui(string name, Transform parent, float x, float y)
-    {
-        GameObject g = new GameObject(name);
-        g.AddComponent<RectTransform>();
-        g.transform.SetParent(parent, false);
-        g.transform.localPosition = new Vector3(x, y, 0);
-        return g;
     }
 
     static void Button(string name, GameObject parent, float y, GameObject messageObj, string message)

@@ -14,15 +14,6 @@ public class SaveTests : EngineTest
     // Save file names and pruning go by the wall clock to the second.
     static void NextSecond() => Thread.Sleep(1020 - DateTime.Now.Millisecond);
 
-    // A tap on the joystick area is "Aktival".
-    static void Tap()
-    {
-        Input.SetTouch(0, new Vector2(200, 200));
-        EngineHost.Step();
-        Input.SetTouch(0, null);
-        EngineHost.Run(0.05f);
-    }
-
     // The program started again on the same data folder.
     void Restart()
     {

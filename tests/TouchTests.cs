@@ -21,7 +21,7 @@ public class TouchTests : EngineTest
     static void Touch(int finger, Vector2 at, float seconds = 0.1f) { Input.SetTouch(finger, at); EngineHost.Run(seconds); }
     // The touch ends the next frame; the scripts built before MobilControll read it one frame later.
     static void Lift(int finger) { Input.SetTouch(finger, null); EngineHost.Step(); EngineHost.Step(); }
-    static void Tap() { Touch(stick, joy, 0); EngineHost.Step(); Lift(stick); }
+    static new void Tap() { Touch(stick, joy, 0); EngineHost.Step(); Lift(stick); }
     static void Stand(float x, float y = 2) { Niki.transform.position = new Vector3(x, y, 0); EngineHost.Run(0.1f); }
     static GameObject Prompt(string owner) => GameObject.Find(owner).transform.Find("textCanvas").gameObject;
 
