@@ -1297,6 +1297,7 @@ public class Player : MonoBehaviour
         instance.canJump = false;
         curOzTetem = Instantiate(ozTetemPrefab);
         curOzTetem.transform.SetParent(myTorzo.transform, false);
+        TheGame.canSave = false;
     }
 
     /// <summary>

@@ -1,7 +1,9 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -13,22 +15,30 @@ public abstract class EngineTest : IDisposable
     protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
     protected readonly List<string> log = new List<string>();
 
+    static readonly List<(FieldInfo field, object value)> initialStatics = typeof(TheGame).Assembly.GetTypes()
+        .Where(t => !t.IsGenericTypeDefinition)
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+        .Where(f => !f.IsLiteral && !f.IsInitOnly)
+        .Select(f => (f, Copy(f.GetValue(null)))).ToList();
+
+    static object Copy(object value)
+    {
+        if (value is Array array) return array.Clone();
+        if (!(value is IList list) || !value.GetType().IsGenericType) return value;
+        IList fresh = (IList)Activator.CreateInstance(value.GetType());
+        foreach (object item in list) fresh.Add(item);
+        return fresh;
+    }
+
     protected EngineTest()
     {
         EngineHost.Reset();
-        // The game's static fields start again from their initial values, as in a new process.
-        foreach (Type t in typeof(TheGame).Assembly.GetTypes().Where(t => t.TypeInitializer != null && !t.IsGenericTypeDefinition))
-        {
-            t.TypeInitializer.Invoke(null, null);
-        }
+        // The game's static fields start again from the values they had before the first test, as in a new process.
+        foreach (var (field, value) in initialStatics) field.SetValue(null, Copy(value));
         EngineHost.log = log.Add;
         Application.persistentDataPath = dataDir;
         Directory.CreateDirectory(dataDir);
-        TheGame.loading = false;
-        TheGame.playerControll = true;
-        TheGame.canSave = true;
         TheGame.curSave = new SavedGame();
-        Options.instance = null;
     }
 
     /// <summary>Starts the program as the README does and begins a new game on the first level.</summary>
