@@ -443,7 +443,10 @@ public static class LevelScene
         Obj("dropLight", h, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(Light));
         Obj("halfFly", h, typeof(Animator), typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(PlayerHalfFly)).tag = "fakePlayer";
         h.Find("halfFly").GetComponent<Rigidbody2D>().isKinematic = true;
-        Obj("flyHead", h, typeof(Animator), typeof(BoxCollider2D), typeof(NikiFlyHead)).tag = "fakePlayer";
+        GameObject flyHead = Obj("flyHead", h, typeof(Animator), typeof(BoxCollider2D), typeof(NikiFlyHead));
+        flyHead.tag = "fakePlayer";
+        // The head's own animation turns it back into the heroine when it ends.
+        flyHead.GetComponent<Animator>().OnTrigger("", "TurnBack", 3);
         // The burst fly's pieces: each is thrown by its body and faded through its sprite.
         NikiLegyExplode burst = Obj<NikiLegyExplode>("flyExplode", h);
         burst.parts = Enumerable.Range(0, 2).Select(i => Obj("flyPart" + i, burst.transform, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(SpriteRenderer))).ToArray();

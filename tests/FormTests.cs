@@ -56,9 +56,8 @@ public class FormTests : EngineTest
         Assert.NotNull(head.GetComponent<NikiFlyHead>());
         Assert.False(QuickSaveOn);
 
-        // The head's own animation calls TurnBack at its end; nothing in the scripts sets it off.
-        head.SendMessage("TurnBack");
-        Run(0.1f);
+        // The head's own animation calls TurnBack when it ends.
+        Run(3.1f);
 
         Assert.Equal(Player.State.Natural, Niki.state);
         Assert.True(Niki.enabled && Niki.myTorzo.activeSelf && Niki.GetComponent<Collider2D>().enabled);

@@ -186,6 +186,7 @@ namespace UnityEngine
                 if (!b.awoken) { b.awoken = true; Call(b, "Awake"); }
                 if (b.enabled && !b.destroyed && g.activeInHierarchy) Call(b, "OnEnable");
             }
+            foreach (Animator a in g.components.OfType<Animator>().Where(a => a.enabled)) a.Fire("");
             foreach (Transform child in g.transform.children.ToList()) Awaken(child.gameObject);
         }
 

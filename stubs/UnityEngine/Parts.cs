@@ -41,13 +41,22 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public void SetInteger(string name, int value) => parameters[name] = value;
-        /// <summary>Host: the animation that a trigger starts calls this method on the animator's object (an animation event), delaySeconds after the trigger (0: at once).</summary>
+        /// <summary>
+        /// Host: the animation that a trigger starts calls this method on the animator's object (an
+        /// animation event), delaySeconds after the trigger (0: at once). The trigger "" is the
+        /// animation the animator starts with when its object becomes active.
+        /// </summary>
         public void OnTrigger(string trigger, string method, float delaySeconds = 0) => events.Add(new[] { trigger, method, delaySeconds.ToString(CultureInfo.InvariantCulture) });
         public List<string[]> events = new List<string[]>();
 
         public void SetTrigger(string name)
         {
             parameters[name] = true;
+            Fire(name);
+        }
+
+        internal void Fire(string name)
+        {
             foreach (string[] e in events.Where(e => e[0] == name).ToList())
             {
                 float delay = float.Parse(e[2], CultureInfo.InvariantCulture);
