@@ -46,6 +46,19 @@ public static class MenuScene
 
         // Both start shown, as they are kept in the scene file; MainMenu.Start hides them.
         menu.optionsCanvas = Ui("OptionsCanvas", canvas.transform, 0, 0);
+        var langs = Languange.GetLanguanges();
+        for (int i = 0; i < langs.Count; i++)
+            Button(langs[i] + "Button", menu.optionsCanvas, -300 - 80 * i, langs[i], menuObj, "LanguangeClicked").value = langs[i];
+        for (int i = 0; i <= 10; i++)
+        {
+            MenuButton volume = Button("Volume" + i + "Button", menu.optionsCanvas, -540, i.ToString(), menuObj, "MusicVolumeClicked");
+            volume.value = i.ToString();
+            volume.transform.localPosition = new Vector3(-500 + 100 * i, -540, 0);
+            volume.GetComponent<BoxCollider2D>().size = new Vector2(80, 60);
+        }
+        Button("AmbientOnButton", menu.optionsCanvas, -700, "Háttérzene be", menuObj, "AmbientMusicClicked").value = "true";
+        Button("AmbientOffButton", menu.optionsCanvas, -780, "Háttérzene ki", menuObj, "AmbientMusicClicked").value = "false";
+        Button("OptionsBackButton", menu.optionsCanvas, -900, "Vissza", menuObj, "OptionsBackButton");
         menu.loadingScreen = Ui("LoadingScreen", canvas.transform, 0, 0);
 
         // Hidden until Load is clicked: LoadGameLvl.Start reads the Saves folder.

@@ -81,6 +81,36 @@ public class MainMenu : MonoBehaviour {
 		loadGameCanvas.SetActive( false );
 	}
 
+	public void OptionsBackButton(){
+		gameObject.GetComponent<Animator>().enabled = true;
+		buttons.SetActive( true );
+		optionsCanvas.SetActive( false );
+	}
+
+	// The options canvas's buttons send their value as a string; each choice is saved at once.
+	public void LanguangeClicked( string languange ){
+		CurOptions().languange = languange;
+		Options.instance.Save();
+		Languange.ApplyLangTexts();
+	}
+
+	public void MusicVolumeClicked( string volume ){
+		CurOptions().musicVolume = int.Parse( volume );
+		Options.instance.Save();
+	}
+
+	public void AmbientMusicClicked( string on ){
+		CurOptions().ambientMusic = bool.Parse( on );
+		Options.instance.Save();
+	}
+
+	private Options CurOptions(){
+		if( Options.instance == null ){
+			Options.instance = new Options();
+		}
+		return Options.instance;
+	}
+
     #endregion
 
     public void StartIntro(){

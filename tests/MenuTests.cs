@@ -265,20 +265,22 @@ public class MenuTests : EngineTest
     [Fact]
     public void MenuSettingsSavedComeBackAtTheNextStart()
     {
-        InputKey[] defaults = HInput.GetKeys();
-        try
-        {
-            new Options { languange = "English", musicVolume = 3, ambientMusic = false,
-                inputKeys = defaults.Select(k => new InputKey(k.name, k.name == "Pause" ? KeyCode.Escape : k.keyCode)).ToArray() }.Save();
-            NewGame();
-            Assert.Equal("English", Options.instance.languange);
-            Assert.Equal(0.3f, AudioListener.volume, 3);
-            Assert.False(DefaultLvlSetuper.instance.backgroundAudioSource.isPlaying);
-            Assert.Equal(KeyCode.Escape, HInput.GetKeys().Single(k => k.name == "Pause").keyCode);
-            Assert.Equal("Oil lamp", FirstSlotName());
-            Assert.Empty(Errors);
-        }
-        finally { HInput.SetKeys(defaults); }
+        Program.Start(dataDir);
+        Do("click SettingsButton", "click EnglishButton");
+        Assert.Equal("Back", GameObject.Find("OptionsBackButton").GetComponent<Text>().text);
+        Do("click Volume3Button", "click AmbientOffButton", "click OptionsBackButton");
+        Assert.False(Menu.optionsCanvas.activeSelf);
+        Assert.True(Menu.buttons.activeSelf);
+
+        Options.instance = null;
+        Restart();
+        Assert.Equal("New game", GameObject.Find("NewGameButton").GetComponent<Text>().text);
+        Do("click NewGameButton", "wait 31");
+        Assert.Equal("English", Options.instance.languange);
+        Assert.Equal(0.3f, AudioListener.volume, 3);
+        Assert.False(DefaultLvlSetuper.instance.backgroundAudioSource.isPlaying);
+        Assert.Equal("Oil lamp", FirstSlotName());
+        Assert.Empty(Errors);
     }
 
     [Theory]
