@@ -215,7 +215,7 @@ public static class HInput
     }
 
     /// <summary>
-    /// Turns a lower-case key name into the label shown to the player. "E" and "space" are
+    /// Turns a key name into the label shown to the player. "E" (either case) and "space" are
     /// relabelled with touch-control wording, and any name not listed here is returned unchanged.
     /// </summary>
     public static string Filter(string name)
@@ -288,7 +288,7 @@ public static class HInput
         {
             return "F11";
         }
-        else if (name == "E")
+        else if (name == "E" || name == "e")
         {
             if (Options.instance == null)
             {

@@ -317,6 +317,23 @@ public class MenuTests : EngineTest
         Assert.Equal("Oil lamp", FirstSlotName());
         Assert.Equal(new[] { ("oilLampOn", 1), ("mandarin", 2) }, Inventory.instance.inInventory.Select(i => (i.id, i.count)));
 
+        foreach (Item template in TheGame.instance.items) Inventory.instance.AddItem(TheGame.instance.GetItem(template.id));
+        Assert.Equal(new[] { "Oil lamp", "Tangerine", "Oil lamp", "Key", "String", "Key on a string", "Machete", "Fly charm", "Fly charm", "Twig" },
+            Inventory.instance.inInventory.Select(i => i.itemName));
+        Assert.Contains("A dry twig.", Inventory.instance.inInventory.Select(i => i.description));
+        foreach (Slot slot in Inventory.instance.slots)
+        {
+            Input.SetMousePosition(Camera.main.WorldToScreenPoint(slot.GetComponent<Collider2D>().bounds.center));
+            EngineHost.Step();
+        }
+        PauseMenu pause = GameObject.Find("PauseMenu").GetComponent<PauseMenu>();
+        Assert.Equal(new[] { "Resume", "Load", "Save", "Exit to menu", "Exit", "Save", "Cancel" },
+            new[] { pause.folytatasButton, pause.loadButton, pause.saveButton, pause.exitToMenuButton, pause.exitToDesktopButton, pause.gameSaveButton, pause.megseButton }
+                .Select(b => b.GetComponent<Text>().text));
+        CamControll.instance.LoadingScreen(true);
+        Assert.StartsWith("With <b>Tap on joystick</b>", CamControll.instance.tipText.text);
+        CamControll.instance.LoadingScreen(false);
+
         Assert.Contains("Languange not found!", Command("changelanguange klingon"));
         Assert.Equal("English", Options.instance.languange);
         Assert.Empty(Errors);
