@@ -116,8 +116,9 @@ public static class LevelScene
         SaveMe saved = door.GetComponent<SaveMe>();
         saved.position = saved.rotation = saved.localScale = saved.visibility = saved.animationState = saved.ajto = true;
 
-        // The key to pick up.
-        Pickable pick = Obj<Pickable>("kulcs", main, typeof(BoxCollider2D), typeof(SpriteRenderer));
+        // The key to pick up, saved as the door is, so that once picked up it stays gone.
+        Pickable pick = Obj<Pickable>("kulcs", saveMe, typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(SaveMe));
+        pick.GetComponent<SaveMe>().position = pick.GetComponent<SaveMe>().visibility = true;
         pick.tag = "item";
         pick.transform.position = new Vector3(3, 1, 0);
         pick.GetComponent<BoxCollider2D>().isTrigger = true;

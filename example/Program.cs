@@ -53,7 +53,12 @@ public static class Program
                 EngineHost.Step();
                 break;
             case "lift": Input.SetTouch(int.Parse(arg), null); EngineHost.Step(); break;
-            case "type": Input.Type(arg); EngineHost.Step(); break;
+            case "type":
+                // An on-screen keyboard the game has opened and not closed gets the text, as on the device.
+                if (TouchScreenKeyboard.last != null && !TouchScreenKeyboard.last.done) TouchScreenKeyboard.Submit(arg);
+                Input.Type(arg);
+                EngineHost.Step();
+                break;
             case "wait": EngineHost.Run(float.Parse(arg)); break;
             case "quit": EngineHost.quitRequested = true; break;
             default: Debug.Log("Unknown input: " + line); break;

@@ -24,6 +24,13 @@ public class SaveTests : EngineTest
 
     static Ajto Door => GameObject.Find("ajto01").GetComponent<Ajto>();
 
+    static void PickUpTheKey()
+    {
+        Player.instance.transform.position = new Vector3(3, 2, 0);
+        EngineHost.Step();
+        Tap();
+    }
+
     [Fact]
     public void QuickSaveButtonWritesQuickSavesAndTheFourthPrunesTheOldest()
     {
@@ -65,14 +72,17 @@ public class SaveTests : EngineTest
     public void PauseMenuSavesUnderTheTypedName()
     {
         NewGame();
-        foreach (string line in new[] { "key Escape", "click mentes", "click inputText" }) Program.Do(line);
-        TouchScreenKeyboard.Submit("padlas");
-        EngineHost.Step();
-        Program.Do("click mentesGomb");
+        PickUpTheKey();
+        foreach (string line in new[] { "key Escape", "click mentes", "click inputText", "type padlas", "click mentesGomb" }) Program.Do(line);
 
         string file = Path.GetFileName(Assert.Single(Saves()));
         Assert.StartsWith("padlas", file);
         Assert.Equal(SavedGame.SaveType.Custome, new GameLoader().GetSaves()[0].saveType);
+        Restart();
+        Program.Do("click ResumeButton");
+        Program.Do("wait 1");
+        Assert.True(Inventory.instance.HaveItem("kulcs"));
+        Assert.Null(GameObject.Find("kulcs"));
         Assert.Empty(Errors);
     }
 
@@ -189,7 +199,7 @@ public class SaveTests : EngineTest
     {
         NewGame();
         Ajto door = Door;
-        Inventory.instance.AddItem(TheGame.instance.GetItem("kulcs"));
+        PickUpTheKey();
         Player.instance.transform.position = door.transform.position;
         EngineHost.Step();
         Tap(); // unlocks with the key
@@ -203,6 +213,7 @@ public class SaveTests : EngineTest
         Assert.True(Player.instance.gameObject.activeSelf);
         Assert.Equal(Ajto.AjtoState.OPEN, Door.ajtoState);
         Assert.False(Inventory.instance.HaveItem("kulcs"));
+        Assert.Null(GameObject.Find("kulcs"));
         Assert.Empty(Errors);
     }
 
