@@ -10,7 +10,8 @@ public class MobilControll : MonoBehaviour {
 
 	public static MobilControll instance;
 	public static Joystick joystick;
-	// True for one frame when a touch on the joystick ends within clickTime.
+	// True for one frame when a touch on the joystick ends within clickTime and never left its
+	// dead zone.
 	public static bool JoyClick = false;
 
 	// The buttons' rects; the hit test assumes the pivot is in the middle.
@@ -28,6 +29,7 @@ public class MobilControll : MonoBehaviour {
 
 	private int joyFinger = -1;
 	private float joyTime = 0;
+	private bool joyMoved = false;
 
 	void Awake () {
 		instance = this;
@@ -91,6 +93,7 @@ public class MobilControll : MonoBehaviour {
 				if( touch.phase == TouchPhase.Began && inControllArea( touch ) ){
 					joyFinger = touch.fingerId;
 					joyTime = 0;
+					joyMoved = false;
 					joystick = new Joystick( i, joySize, joyDeadSize, JoyPos() );
 					break;
 				}
@@ -114,9 +117,12 @@ public class MobilControll : MonoBehaviour {
 		}
 		joystick.touchID = index;
 		joystick.Update();
+		if( joystick.state != Vector2.zero ){
+			joyMoved = true;
+		}
 
 		if( joystick.dead && index < Input.touchCount &&
-		   Input.touches[index].phase == TouchPhase.Ended && joyTime < clickTime ){
+		   Input.touches[index].phase == TouchPhase.Ended && joyTime < clickTime && !joyMoved ){
 			JoyClick = true;
 		}
 	}

@@ -49,10 +49,10 @@ public abstract class EngineTest : IDisposable
         Program.Do("wait 31");
     }
 
-    /// <summary>A short tap on the joystick area: "Aktival".</summary>
+    /// <summary>A short tap on the joystick's centre: "Aktival".</summary>
     protected static void Tap()
     {
-        Input.SetTouch(0, new Vector2(200, 200));
+        Input.SetTouch(0, new Vector2(150, 150));
         EngineHost.Step();
         Input.SetTouch(0, null);
         EngineHost.Run(0.05f);

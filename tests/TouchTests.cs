@@ -121,12 +121,15 @@ public class TouchTests : EngineTest
         Assert.True(Niki.transform.position.x < x - 0.9f);
     }
 
-    [Fact]
-    public void LongTouchOnTheJoystickIsNoTap()
+    [Theory]
+    [InlineData(0, 0.3f)]
+    [InlineData(30, 0.1f)] // a short step into the walk band
+    public void LongOrMovedTouchOnTheJoystickIsNoTap(float dx, float seconds)
     {
         NewGame();
         Stand(3);
-        Touch(stick, joy, 0.3f);
+        Touch(stick, joy, 0.05f);
+        Touch(stick, joy + new Vector2(dx, 0), seconds);
         Lift(stick);
 
         Assert.DoesNotContain(Inventory.instance.inInventory, i => i.id == "kulcs");
