@@ -446,6 +446,28 @@ public class DialogueTests : EngineTest
     }
 
     [Fact]
+    public void CutsceneEventSendsTheMotherWalkingToTheXItGives()
+    {
+        NewGame();
+        NPC mom = null;
+        AnimationHelper scene = null;
+        EngineHost.Build(() =>
+        {
+            mom = Mom();
+            scene = Obj<AnimationHelper>("anyaJelenet", null, typeof(Animator));
+            scene.messageTarget = mom.gameObject;
+        });
+        EngineHost.Run(0.1f);
+        scene.gameObject.SendMessage("SetMessageValue", "9");
+        scene.gameObject.SendMessage("SendMessage", "WalkTo");
+        EngineHost.Run(2);
+
+        Assert.Equal(NPC.State.IDLE, mom.state);
+        Assert.InRange(mom.transform.position.x, 8, 9);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
     public void MemoryPieceShowsTheFlashbackWhereTheCarHitsTheHeroinesGhostAndMotherFades()
     {
         NewGame();

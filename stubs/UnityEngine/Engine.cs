@@ -29,7 +29,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase);
         static readonly List<(Object obj, float time)> destroyQueue = new List<(Object, float)>();
         static readonly List<(float time, Action action)> timers = new List<(float, Action)>();
-        static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
+        static readonly Dictionary<(Type, string, Type), MethodInfo> methods = new Dictionary<(Type, string, Type), MethodInfo>();
         static string pendingScene;
         static bool inEndOfFrame;
         static int fixedSteps;
@@ -138,15 +138,15 @@ namespace UnityEngine
             }
         }
 
-        internal static MethodInfo FindMethod(Type type, string name, bool withArg)
+        internal static MethodInfo FindMethod(Type type, string name, Type argType)
         {
-            var key = (type, name, withArg);
+            var key = (type, name, argType);
             if (methods.TryGetValue(key, out MethodInfo found)) return found;
             for (Type t = type; t != null && found == null; t = t.BaseType)
             {
                 var candidates = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .Where(m => m.Name == name && m.GetParameters().Length <= 1).ToList();
-                found = candidates.FirstOrDefault(m => m.GetParameters().Length == (withArg ? 1 : 0)) ?? candidates.FirstOrDefault();
+                found = candidates.FirstOrDefault(m => argType == null ? m.GetParameters().Length == 0 : m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsAssignableFrom(argType)) ?? candidates.FirstOrDefault();
             }
             return methods[key] = found;
         }
@@ -154,7 +154,7 @@ namespace UnityEngine
         /// <summary>Calls a message by name; a returned IEnumerator runs as a coroutine. False when there is no such method.</summary>
         internal static bool Call(MonoBehaviour b, string name, object arg = null, bool withArg = false)
         {
-            MethodInfo m = FindMethod(b.GetType(), name, withArg);
+            MethodInfo m = FindMethod(b.GetType(), name, withArg ? arg.GetType() : null);
             if (m == null) return false;
             try
             {

@@ -247,7 +247,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName, object value)
         {
-            var m = EngineHost.FindMethod(GetType(), methodName, value != null);
+            var m = EngineHost.FindMethod(GetType(), methodName, value?.GetType());
             IEnumerator routine = (IEnumerator)m.Invoke(this, value != null && m.GetParameters().Length == 1 ? new[] { value } : null);
             return EngineHost.StartCoroutine(this, routine, methodName);
         }
