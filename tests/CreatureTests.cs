@@ -176,6 +176,18 @@ public class CreatureTests : EngineTest
     }
 
     [Fact]
+    public void SpiderWalksOnPastTheCollidersOfItsOwnBody()
+    {
+        NewGame();
+        Spider s = Creature<Spider>("spider", 12, 2, body: true);
+        s.attack = false;
+        Child(s, "labak", typeof(BoxCollider2D)).GetComponent<BoxCollider2D>().isTrigger = true;
+        Run(1);
+        Assert.Equal(1, s.transform.localScale.x);
+        Assert.True(s.transform.position.x < 11);
+    }
+
+    [Fact]
     public void SmallSpiderBitesOnceThenDiesToTheBlade()
     {
         NewGame();

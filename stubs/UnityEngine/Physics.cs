@@ -150,7 +150,7 @@ namespace UnityEngine
                 {
                     Collider2D a = all[i], b = all[j];
                     if (a.gameObject == b.gameObject || ignored.Contains((a, b))) continue;
-                    if ((a.Body == null && b.Body == null) || !Overlap(a, b)) continue;
+                    if (a.Body == b.Body || !Overlap(a, b)) continue;
                     now.Add((a, b));
                 }
             }
