@@ -304,6 +304,21 @@ public class TouchTests : EngineTest
     }
 
     [Fact]
+    public void BHeldLongerThanOneSwingKeepsTheBladeSharp()
+    {
+        NewGame();
+        Niki.UseThis(TheGame.instance.GetItem("matchete"));
+        EngineHost.Step();
+        Weapon machete = Niki.myWeapon.GetComponent<Weapon>();
+
+        Touch(button, ScreenOf("buttonB"), 1);
+        Assert.True(machete.attack);
+        Lift(button);
+        EngineHost.Run(0.6f);
+        Assert.False(machete.attack);
+    }
+
+    [Fact]
     public void HoldingBRaisesTheShield()
     {
         NewGame();

@@ -17,6 +17,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        readonly Dictionary<string, int> plays = new Dictionary<string, int>();
         public float speed = 1;
         /// <summary>The name of the state last played (null when it was played by hash).</summary>
         public string state { get; private set; }
@@ -57,11 +58,12 @@ namespace UnityEngine
 
         internal void Fire(string name)
         {
+            int play = plays[name] = plays.GetValueOrDefault(name) + 1;
             foreach (string[] e in events.Where(e => e[0] == name).ToList())
             {
                 float delay = float.Parse(e[2], CultureInfo.InvariantCulture);
                 if (delay <= 0) gameObject.SendMessage(e[1]);
-                else EngineHost.After(delay, () => { if (!destroyed && isActiveAndEnabled) gameObject.SendMessage(e[1]); });
+                else EngineHost.After(delay, () => { if (!destroyed && isActiveAndEnabled && plays[name] == play) gameObject.SendMessage(e[1]); });
             }
         }
 
