@@ -58,6 +58,14 @@ public abstract class EngineTest : IDisposable
         EngineHost.Run(0.05f);
     }
 
+    /// <summary>Moves the mouse over the object's collider, or its position when it has none.</summary>
+    protected static void MouseTo(GameObject g)
+    {
+        Collider2D c = g.GetComponent<Collider2D>();
+        Input.SetMousePosition(Camera.main.WorldToScreenPoint(c != null ? c.bounds.center : g.transform.position));
+        EngineHost.Step();
+    }
+
     protected string[] Saves(string pattern = "*.sav") =>
         Directory.Exists(Path.Combine(dataDir, "Saves")) ? Directory.GetFiles(Path.Combine(dataDir, "Saves"), pattern) : new string[0];
 

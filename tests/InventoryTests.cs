@@ -14,13 +14,6 @@ public class InventoryTests : EngineTest
         NewGame();
     }
 
-    static void MouseTo(GameObject g)
-    {
-        Collider2D c = g.GetComponent<Collider2D>();
-        Input.SetMousePosition(Camera.main.WorldToScreenPoint(c != null ? c.bounds.center : g.transform.position));
-        EngineHost.Step();
-    }
-
     /// <summary>Mouse down on the object, move onto the target, mouse up there.</summary>
     static void Drag(GameObject from, GameObject to)
     {

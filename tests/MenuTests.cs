@@ -321,11 +321,7 @@ public class MenuTests : EngineTest
         Assert.Equal(new[] { "Oil lamp", "Tangerine", "Oil lamp", "Key", "String", "Key on a string", "Machete", "Fly charm", "Fly charm", "Twig" },
             Inventory.instance.inInventory.Select(i => i.itemName));
         Assert.Contains("A dry twig.", Inventory.instance.inInventory.Select(i => i.description));
-        foreach (Slot slot in Inventory.instance.slots)
-        {
-            Input.SetMousePosition(Camera.main.WorldToScreenPoint(slot.GetComponent<Collider2D>().bounds.center));
-            EngineHost.Step();
-        }
+        foreach (Slot slot in Inventory.instance.slots) MouseTo(slot.gameObject);
         PauseMenu pause = GameObject.Find("PauseMenu").GetComponent<PauseMenu>();
         Assert.Equal(new[] { "Resume", "Load", "Save", "Exit to menu", "Exit", "Save", "Cancel" },
             new[] { pause.folytatasButton, pause.loadButton, pause.saveButton, pause.exitToMenuButton, pause.exitToDesktopButton, pause.gameSaveButton, pause.megseButton }
