@@ -621,15 +621,16 @@ public class Mumus : MonoBehaviour
                 if (incrase)
                 {
                     wayPointIndex++;
-                    // Reaching the last index, ping-pong mode turns back; otherwise it wraps to 0
-                    // immediately, so the last waypoint is never targeted in loop mode.
+                    // Reaching the last index, ping-pong mode turns back there; loop mode wraps to 0
+                    // only after the last waypoint has been reached.
                     if (wayPointIndex >= waypoints.Length - 1)
                     {
                         if (pingPong)
                         {
                             incrase = false;
+                            wayPointIndex = waypoints.Length - 1;
                         }
-                        else
+                        else if (wayPointIndex >= waypoints.Length)
                         {
                             wayPointIndex = 0;
                         }
@@ -641,6 +642,7 @@ public class Mumus : MonoBehaviour
                     if (wayPointIndex <= 0)
                     {
                         incrase = true;
+                        wayPointIndex = 0;
                     }
                 }
             }

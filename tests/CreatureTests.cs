@@ -420,6 +420,24 @@ public class CreatureTests : EngineTest
     }
 
     [Theory]
+    [InlineData(true, 1)]
+    [InlineData(false, 3)]
+    public void SearchingMumusReachesItsLastWaypoint(bool pingPong, int count)
+    {
+        NewGame();
+        Mumus m = MakeMumus(20);
+        m.waypoints = Enumerable.Range(0, count).Select(i => Obj("waypoint" + i, 20 + 4 * i, 4)).ToArray();
+        m.pingPong = pingPong;
+        m.agressive = false;
+        m.stopChange = 0;
+        m.state = Mumus.MumusState.SEARCH;
+        float farthest = 0;
+        for (int i = 0; i < 30; i++) { Run(0.1f); farthest = Math.Max(farthest, m.transform.position.x); }
+        Assert.InRange(farthest, 16 + 4 * count - 0.7f, 16 + 4 * count + 0.3f);
+        Assert.Empty(Errors);
+    }
+
+    [Theory]
     [InlineData(false, true)]
     [InlineData(true, false)]
     public void GasFlamesBurnTheHeroineOnlyWhileThePlatformIsSolid(bool platformIsTrigger, bool burns)
