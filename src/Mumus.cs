@@ -37,6 +37,7 @@ public class Mumus : MonoBehaviour
     Vector3 leavePoint;
     int wayPointIndex;
     Coroutine szetnezEnum;
+    Coroutine reStartEnum;
 
     public ParticleSystem darkSmoke;
 
@@ -326,6 +327,13 @@ public class Mumus : MonoBehaviour
         {
             SetState(MumusState.Megvilagitva);
             darkSmoke.Play();
+            // A look-around in progress ends here, so it cannot turn the monster or send it back to
+            // eating while lit or fleeing.
+            if (szetnezEnum != null)
+            {
+                StopCoroutine(szetnezEnum);
+                szetnezEnum = null;
+            }
 
             if (Player.instance.transform.position.x - gameObject.transform.position.x < 0)
             {
@@ -372,7 +380,7 @@ public class Mumus : MonoBehaviour
         }
 
         // Reaching here means the player was not spotted during the 6 seconds; TrySeePlayer stops
-        // this coroutine when it switches to goToPLAYER.
+        // this coroutine when it switches to goToPLAYER, and Megvilagitva when the light hits.
         SetState(MumusState.Eszik);
     }
 
@@ -824,7 +832,11 @@ public class Mumus : MonoBehaviour
             }
             yield return new WaitForEndOfFrame();
         }
-        SetState(MumusState.SEARCH);
+        // Lit or fleeing during the fade-in, the monster keeps that state.
+        if (state == MumusState.beVISIBLE)
+        {
+            SetState(MumusState.SEARCH);
+        }
     }
 
     /// <summary>
@@ -880,9 +892,13 @@ public class Mumus : MonoBehaviour
                 break;
             case MumusState.IDLE:
                 animator.SetInteger("state", 0);
-                // Each IDLE entry starts its own timer; the timer only acts if the monster is
-                // still IDLE when it expires.
-                StartCoroutine(ReStartCounter(maxStopTime, MumusState.SEARCH));
+                // Each IDLE entry starts a new timer in place of the last one; the timer only acts
+                // if the monster is still IDLE when it expires.
+                if (reStartEnum != null)
+                {
+                    StopCoroutine(reStartEnum);
+                }
+                reStartEnum = StartCoroutine(ReStartCounter(maxStopTime, MumusState.SEARCH));
                 break;
             case MumusState.HIDEING:
                 animator.SetInteger("state", 0);
@@ -967,9 +983,7 @@ public class Mumus : MonoBehaviour
     {
         if (Random.value < stopChange * Time.deltaTime)
         {
-            // Stopping by name does not stop coroutines started by reference, so an earlier timer
-            // can still fire later.
-            StopCoroutine("ReStartCounter");
+            StopCoroutine(reStartEnum);
             SetState(MumusState.SEARCH);
         }
     }

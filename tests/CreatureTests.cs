@@ -362,7 +362,30 @@ public class CreatureTests : EngineTest
     }
 
     [Fact]
-    public void MumusInTheHandLampsBeamWeakensAndFleesIntoTheWardrobe()
+    public void MumusIdlesItsFullStopTimeAfterAShortSearch()
+    {
+        NewGame();
+        Mumus m = MakeMumus(20);
+        m.agressive = false;
+        m.stopChange = m.turnChance = 0;
+        m.maxStopTime = 3;
+        Run(1);
+        m.stopChange = 1000;
+        EngineHost.Step();
+        EngineHost.Step();
+        m.stopChange = 0;
+        Assert.Equal(Mumus.MumusState.IDLE, m.state);
+        Run(2.5f);
+        Assert.Equal(Mumus.MumusState.IDLE, m.state);
+        Run(1);
+        Assert.Equal(Mumus.MumusState.SEARCH, m.state);
+    }
+
+    [Theory]
+    [InlineData(Mumus.MumusState.IDLE)]
+    [InlineData(Mumus.MumusState.Szetnez)]
+    [InlineData(Mumus.MumusState.beVISIBLE)]
+    public void MumusInTheHandLampsBeamWeakensAndFleesIntoTheWardrobe(Mumus.MumusState from)
     {
         NewGame();
         Niki.AddWeapon("handLamp");
@@ -370,7 +393,9 @@ public class CreatureTests : EngineTest
         w.openSzekreny.SetActive(true);
         w.closedSzekreny.SetActive(true);
         w.gameOverTheme.clip = new AudioClip("gameOverTheme", 60);
-        Mumus m = MakeMumus(-7);
+        Mumus m = MakeMumus(-9);
+        m.state = from;
+        m.toUnhideTime = 6;
         Run(1);
         Assert.Equal(Mumus.MumusState.Megvilagitva, m.state);
         Assert.True(m.animator.GetBool("defend") && m.darkSmoke.isPlaying);
