@@ -85,7 +85,7 @@ public class PsychoFater : MonoBehaviour {
             Vector3 newSpawn;
             if (spawnPoints.Length > 1)
             {
-                newSpawn = spawnPoints[Random.Range(0, spawnPoints.Length - 1)].transform.position;
+                newSpawn = spawnPoints[Random.Range(0, spawnPoints.Length)].transform.position;
                 // The chosen spawn is remembered so the SEARCHDOOR pick avoids walking to the same
                 // place.
                 lastSpawn = newSpawn;
@@ -684,7 +684,7 @@ public class PsychoFater : MonoBehaviour {
     }
     private bool LostPlayer()
     {
-        if(Player.instance != null || Player.instance.health < 1)
+        if(Player.instance != null && Player.instance.health >= 1)
         {
             float tav = Vector3.Distance(gameObject.transform.position, Player.instance.transform.position);
             if ((Player.instance.transform.position.x < gameObject.transform.position.x && LookLeft()) || (Player.instance.transform.position.x > gameObject.transform.position.x && !LookLeft()))

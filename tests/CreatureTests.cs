@@ -582,6 +582,34 @@ public class CreatureTests : EngineTest
     }
 
     [Fact]
+    public void PsychoFaterGivesUpTheChaseWhenTheHeroineDies()
+    {
+        NewGame();
+        PsychoFater f = Creature<PsychoFater>("psychoFater", -10, 2, body: true);
+        f.transform.localScale = new Vector3(-1, 1, 1);
+        f.spawnPoints = new[] { Obj("ajto0", -20, 2), Obj("ajto1", -30, 2) };
+        f.state = PsychoFater.State.GOTOPLAYER;
+        Run(0.1f);
+        Niki.AddDamage(5);
+        Run(0.1f);
+        Assert.Equal(PsychoFater.State.SEARCHDOOR, f.state);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void HiddenPsychoFaterComesBackAtAnyOfItsDoors()
+    {
+        NewGame();
+        PsychoFater f = Creature<PsychoFater>("psychoFater", 20, 2, body: true);
+        f.spawnPoints = new[] { Obj("ajto0", 20, 2), Obj("ajto1", 30, 2) };
+        f.agressive = false;
+        f.unhideDark = f.unhideLight = 1000;
+        bool last = false;
+        for (int i = 0; i < 10 && !last; i++) { f.SetState(PsychoFater.State.HIDEING); Run(0.1f); last = f.transform.position.x > 25; }
+        Assert.True(last);
+    }
+
+    [Fact]
     public void PsychoMuterWalksUpToTheHeroineAndStrikesHerDead()
     {
         NewGame();
