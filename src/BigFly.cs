@@ -586,7 +586,7 @@ public class BigFly : MonoBehaviour
     }
     void CheckWall()
     {
-        Vector2 megtilt = Vector2.one;
+        Vector2 megtilt = Vector2.right;
         if (this.gameObject.transform.localScale.x == 1f) megtilt.x = -1;
         else megtilt.x = 1;
         // Casts 2 units in the facing direction. Negative scale.x faces +x.

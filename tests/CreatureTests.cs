@@ -808,6 +808,16 @@ public class CreatureTests : EngineTest
     }
 
     [Fact]
+    public void BigFlyTurnsAtABlockerAheadAtItsOwnHeight()
+    {
+        NewGame();
+        BigFly f = Creature<BigFly>("bigFly", 15, 3, trigger: true);
+        Obj("fal", 13.4f, 3, typeof(BoxCollider2D)).tag = "blocker";
+        EngineHost.Step();
+        Assert.Equal(-1, f.transform.localScale.x);
+    }
+
+    [Fact]
     public void BigFatFlyTurnsIntoAPickupWhenTheRightItemIsUsedOnIt()
     {
         NewGame();
