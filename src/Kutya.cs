@@ -80,8 +80,8 @@ public class Kutya : MonoBehaviour
     void WatchKurt()
     {
         // Checked every frame before the state switch, so this overrides any state, including
-        // FallBack and Eszik.
-        if(Player.instance.kurt && PlayerDistance() < kurtDist)
+        // FallBack and Eszik. Escape is not entered again, so the whine starts only once.
+        if(Player.instance.kurt && PlayerDistance() < kurtDist && state != State.Escape)
         {
             SetState(State.Escape);
         }
@@ -575,7 +575,7 @@ public class Kutya : MonoBehaviour
     void Escape()
     {
         // Flees while the player is within escapeDist. A chained dog also stops once it is maxTav
-        // from its start.
+        // from its start, and waits there while the horn still sounds within kurtDist.
         if(PlayerDistance() < escapeDist && (!onChain || !(Vector3.Distance(gameObject.transform.position, startPos) >= maxTav)))
         {
             Vector3 Street = Vector3.left * runSpeed * Time.deltaTime;
@@ -593,7 +593,7 @@ public class Kutya : MonoBehaviour
                 Megfordul();
             }
         }
-        else
+        else if (!Player.instance.kurt || PlayerDistance() >= kurtDist)
         {
             SetState(State.Fulel);
         }

@@ -536,11 +536,15 @@ public class CreatureTests : EngineTest
         Assert.Equal(wakes, d.state != Kutya.State.Fekszik);
     }
 
-    [Fact]
-    public void DogFleesFromTheHorn()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void DogFleesFromTheHorn(bool onChain)
     {
         NewGame();
         Kutya d = Dog(-8, 1, Kutya.State.Fekszik);
+        d.onChain = onChain;
+        d.maxTav = 2;
         Niki.AddWeapon("riasztokurt");
         Run(0.1f);
         Assert.Equal(Kutya.State.Fekszik, d.state);
@@ -548,7 +552,10 @@ public class CreatureTests : EngineTest
         Run(0.5f);
         Assert.True(Niki.kurt && Niki.myWeapon.GetComponent<AudioSource>().isPlaying);
         Assert.Equal(Kutya.State.Escape, d.state);
-        Assert.True(d.transform.position.x < -11);
+        Assert.True(d.transform.position.x < (onChain ? -9.9f : -11));
+        Run(1);
+        Assert.Equal(Kutya.State.Escape, d.state);
+        Assert.False(d.myAudio.isPlaying);
     }
 
     [Fact]
