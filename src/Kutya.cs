@@ -59,12 +59,14 @@ public class Kutya : MonoBehaviour
         {
             Debug.Log("<color=red>Nincs animátor a kutyán.</color>");
         }
-        SetState(state);
         startState = state;
         startPos = gameObject.transform.position;
         // A positive x scale means facing left. This starting facing is restored when the dog
         // settles back into Felnez or Eszik.
         startSeeLeft = isIFaceLeft();
+        // Entered after the home values are taken: Felnez reads startSeeLeft, and GoEat records
+        // its own home state.
+        SetState(state);
 
         // Uses the absolute scale because a negative x scale only mirrors the facing.
         float boy = gameObject.transform.localScale.x;

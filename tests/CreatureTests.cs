@@ -559,6 +559,20 @@ public class CreatureTests : EngineTest
     }
 
     [Fact]
+    public void DogSentToEatGoesBackToItsFoodWhenSheLeaves()
+    {
+        NewGame();
+        Kutya d = Dog(-30, -1, Kutya.State.GoEat);
+        d.foodObj = Obj("kaja", -26, 2);
+        Run(0.5f);
+        Assert.Equal(Kutya.State.Eszik, d.state);
+        Stand(-25.5f);
+        Assert.Equal(Kutya.State.Fulel, d.state);
+        Stand(0);
+        Assert.Equal(Kutya.State.Eszik, d.state);
+    }
+
+    [Fact]
     public void ShieldKnocksTheLeapingDogBack()
     {
         NewGame();
