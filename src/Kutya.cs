@@ -19,6 +19,7 @@ public class Kutya : MonoBehaviour
     Vector3 startPos;
     float distanceFromStart;
     bool startSeeLeft = true;
+    Coroutine fallBackEnum;
 
     public bool agressive = true;
 
@@ -238,9 +239,13 @@ public class Kutya : MonoBehaviour
             case (State.FallBack):
                 {
                     myAnim.SetInteger("state", 8);
-                    // The coroutine is not stopped if the state changes first, so it can pull the
-                    // dog back to Fulel later from any state.
-                    StartCoroutine(FallBackEnum());
+                    // A new knock-back restarts the wait; the coroutine only acts if the dog is
+                    // still knocked back when it ends.
+                    if (fallBackEnum != null)
+                    {
+                        StopCoroutine(fallBackEnum);
+                    }
+                    fallBackEnum = StartCoroutine(FallBackEnum());
                 }
                 break;
             case (State.Escape):
@@ -272,7 +277,10 @@ public class Kutya : MonoBehaviour
         // The wait is 3 seconds longer than fallBackTime, so the default of 6 gives 9 seconds.
         yield return new WaitForSeconds(3+ fallBackTime);
 
-        SetState(State.Fulel);
+        if (state == State.FallBack)
+        {
+            SetState(State.Fulel);
+        }
     }
 
     void ifPlayerDie()
@@ -385,6 +393,10 @@ public class Kutya : MonoBehaviour
                           {
                               if (Vector3.Distance(gameObject.transform.position, startPos) < 1f)
                               {
+                                  if ((startSeeLeft && !isIFaceLeft()) || (!startSeeLeft && isIFaceLeft()))
+                                  {
+                                      Megfordul();
+                                  }
                                   SetState(State.Eszik);
                                   Morog(false);
                               }
