@@ -385,8 +385,8 @@ public class PsychoMuter : MonoBehaviour {
     
     /// <summary>
     /// Base chance 1 per second, adjusted by hiding (-1), running (+1), light (+0.5) and airborne
-    /// (+1); scaled by distance over range. Within 5 units in front and not hiding he spots the
-    /// hero at once.
+    /// (+1); scaled by one minus distance over range. Within 5 units in front and not hiding he
+    /// spots the hero at once.
     /// </summary>
     bool isSeePlayer()
     {
@@ -407,16 +407,15 @@ public class PsychoMuter : MonoBehaviour {
         if(dist > 1f) { 
             if (isPlayerFront())
             {
-                // Example: hero 7.5 units ahead with base chance 1 gives 1 * 7.5/15 = 0.5 per
+                // Example: hero 6 units ahead with base chance 1 gives 1 * (1 - 6/15) = 0.6 per
                 // second.
-                if(dist < eloreLatDist) chance *= dist / eloreLatDist;
+                if(dist < eloreLatDist) chance *= 1 - dist / eloreLatDist;
                 else chance *= 0;
             }
             else
             {
-                // Rear range uses hatraLatDist as cutoff but divides by eloreLatDist, so rear
-                // chance stays below hatraLatDist/eloreLatDist.
-                if (dist < hatraLatDist) chance *= dist / eloreLatDist;
+                // The rear range falls the same way to nothing at hatraLatDist.
+                if (dist < hatraLatDist) chance *= 1 - dist / hatraLatDist;
                 else chance *= 0;
             }
         }

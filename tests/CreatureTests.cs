@@ -654,6 +654,7 @@ public class CreatureTests : EngineTest
     [InlineData(-4, 1, false, true)]
     [InlineData(-4, 1, true, false)]
     [InlineData(-10, 1, false, true)]
+    [InlineData(-14.5f, 1, false, false)]
     [InlineData(7, -1, false, false)]
     public void PsychoMuterSeesHerUnlessHiddenOrFarBehind(float x, float scaleX, bool hiding, bool spotted)
     {
