@@ -79,6 +79,7 @@ public class SmallSpider : MonoBehaviour
                 break;
             case SmallSpiderState.Walk:
                 Walk();
+                SearchPlayer();
                 break;
             case SmallSpiderState.Jump:
                 WaitForLanding();
@@ -116,7 +117,7 @@ public class SmallSpider : MonoBehaviour
             grounded = false;
     }
     /// <summary>
-    /// Nothing in this class calls this, so spotting the player does not currently trigger a jump.
+    /// Runs while the spider walks; a player seen ahead within jumpDistance makes it jump.
     /// </summary>
     private void SearchPlayer()
     {

@@ -195,6 +195,9 @@ public class CreatureTests : EngineTest
         s.transform.localScale = new Vector3(-1, 1, 1);
         s.emitters = new[] { Child(s, "ver", typeof(ParticleSystem)).GetComponent<ParticleSystem>() };
         s.curState = SmallSpider.SmallSpiderState.Walk;
+        Run(0.1f);
+        Assert.Equal(SmallSpider.SmallSpiderState.Jump, s.curState);
+        s.transform.position = Niki.transform.position; // where the leap lands
         Run(0.5f);
         Assert.Equal(3, Niki.health);
         Assert.True(s.catchSound.isPlaying && !s.agressive);
