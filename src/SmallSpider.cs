@@ -30,6 +30,7 @@ public class SmallSpider : MonoBehaviour
     public AudioSource catchSound;
     public AudioSource smashSound;
     private bool grounded;
+    private Coroutine confusedEnum;
     private void Start()
     {
         SetState(curState);
@@ -59,8 +60,10 @@ public class SmallSpider : MonoBehaviour
                 break;
             case SmallSpiderState.Confused:
                 // Confused only starts the coroutine, which immediately switches to Idle, so
-                // curState is Confused for no full frame.
-                StartCoroutine(ConfusedEnum());
+                // curState is Confused for no full frame. A new touch restarts the confused time.
+                if (confusedEnum != null)
+                    StopCoroutine(confusedEnum);
+                confusedEnum = StartCoroutine(ConfusedEnum());
                 break;
             default:
                 break;
