@@ -15,6 +15,8 @@ public class ChangeGravityZone : MonoBehaviour
             // entry.
             if (TheGame.canSave)
                 wasSave = true;
+            else
+                wasSave = false;
             TheGame.canSave = false;
         }
     }
