@@ -223,6 +223,7 @@ public class FaKez : MonoBehaviour
         if(Player.instance==null)
         {
             SetState(State.IDLE);
+            return;
         }
 
         float distance = Vector3.Distance(this.gameObject.transform.position, Player.instance.transform.position);
