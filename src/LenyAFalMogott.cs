@@ -50,6 +50,7 @@ public class LenyAFalMogott : MonoBehaviour
                     if (blinkRoutine != null)
                     {
                         StopCoroutine(blinkRoutine);
+                        blinkRoutine = null;
                     }
                     blink.SetActive(true);
                     
