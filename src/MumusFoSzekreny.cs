@@ -150,6 +150,10 @@ public class MumusFoSzekreny : MonoBehaviour {
     IEnumerator ShockWaweRoutine()
     {
         yield return new WaitForSeconds(playerDistance);
+        if (Player.instance == null)
+        {
+            yield break;
+        }
 
         // 4000 / 80 is integer division and gives a vertical impulse of 50.
         Vector2 force = new Vector2(6000, 4000 / 80);
