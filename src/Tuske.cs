@@ -26,7 +26,7 @@ public class Tuske : MonoBehaviour
             collision.collider.transform.SetParent(gameObject.transform, true);
             Vector3 dist = gameObject.transform.position - collision.collider.transform.position;
             dist.Normalize();
-            collision.collider.transform.Translate(dist * 0.5f, Space.Self);
+            collision.collider.transform.Translate(dist * 0.5f, Space.World);
             collision.collider.gameObject.GetComponent<Rigidbody2D>().isKinematic = true;
 
             attached = true;
