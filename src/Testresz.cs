@@ -29,12 +29,12 @@ public class Testresz : MonoBehaviour
                 if (gameObject.transform.position.x > Player.instance.gameObject.transform.position.x)
                 {
                     Player.instance.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(-40, 0), ForceMode2D.Impulse);
-                    parts[0].GetComponent<Rigidbody2D>().AddForce(new Vector2(20, 0));
+                    parts[0].GetComponent<Rigidbody2D>().AddForce(new Vector2(20, 0), ForceMode2D.Impulse);
                 }
                 else
                 {
                     Player.instance.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(40, 0), ForceMode2D.Impulse);
-                    parts[0].GetComponent<Rigidbody2D>().AddForce(new Vector2(-20, 0));
+                    parts[0].GetComponent<Rigidbody2D>().AddForce(new Vector2(-20, 0), ForceMode2D.Impulse);
                 }
             }
         }
