@@ -48,13 +48,12 @@ public class ObjectShaker : MonoBehaviour
             curPos.y -= yPos;
             if (shakeHorizontal)
             {
-                // Random.value - 1 is in -1..0, so offsets are only ever negative, from -amplitude
-                // to 0.
-                xPos = (Random.value - 1) * amplitude;
+                // Random.value * 2 - 1 is in -1..1, so offsets run from -amplitude to amplitude.
+                xPos = (Random.value * 2 - 1) * amplitude;
             }
             if (shakeVertical)
             {
-                yPos = (Random.value - 1) * amplitude;
+                yPos = (Random.value * 2 - 1) * amplitude;
             }
             curPos.x += xPos;
             curPos.y += yPos;
