@@ -528,9 +528,10 @@ public class TheGame : MonoBehaviour {
     public static void SetUpScene()//Betölt minden adatot , a játékosét az inventoryt és a többi objektet
     {
 
-        // The first tagged object under "Main" is taken by index, so an empty result throws before
-        // the null check below can run.
-        GameObject playerObj = TheGame.FindInactivesWithTag("Player", GameObject.Find("Main"))[0];
+        // The first tagged object under "Main" is taken, or null when there is none, so the null
+        // check below logs it and the rest of the scene is still set up.
+        List<GameObject> playerObjs = TheGame.FindInactivesWithTag("Player", GameObject.Find("Main"));
+        GameObject playerObj = playerObjs.Count > 0 ? playerObjs[0] : null;
         if (playerObj == null)
         {
             Debug.Log("Player setup failed, there is no found Player tag!!");

@@ -172,6 +172,20 @@ public class SaveTests : EngineTest
     }
 
     [Fact]
+    public void SceneWithoutAPlayerStillGetsItsSavedObjects()
+    {
+        NewGame();
+        Door.transform.position = new Vector3(8, 2, 0);
+        TheGame.SaveAll();
+        Door.transform.position = new Vector3(1, 2, 0);
+        Player.instance.tag = "Untagged";
+        TheGame.SetUpScene();
+
+        Assert.Contains("Player setup failed, there is no found Player tag!!", log);
+        Assert.Equal(8, Door.transform.position.x, 3);
+    }
+
+    [Fact]
     public void CheckPointStoresTheLevelAndItsStartingPoint()
     {
         NewGame();
