@@ -67,8 +67,8 @@ public class DefaultLvlSetuper : MonoBehaviour {
                 foreach (ShortItem sI in defInventoryList)
                 {
                     Item it = TheGame.instance.GetItem(sI.name);
-                    // The missing item is logged, but the next line still uses it.
-                    if (it == null) Debug.Log("<color=red>There is no item found: " + sI.name + "</color>");
+                    // The missing item is logged and skipped, so the rest of the list is still added.
+                    if (it == null) { Debug.Log("<color=red>There is no item found: " + sI.name + "</color>"); continue; }
                     it.count = sI.howMuch;
                     Inventory.instance.AddItem(it);
                 }

@@ -34,10 +34,13 @@ public class MenuTests : EngineTest
         Assert.Empty(Errors);
     }
 
-    [Fact]
-    public void MenuNewGameReachesTheFirstLevelAfterTheIntro()
+    [Theory]
+    [InlineData(null)]
+    [InlineData("nincsIlyen")] // a default item that does not exist is skipped
+    public void MenuNewGameReachesTheFirstLevelAfterTheIntro(string unknownItem)
     {
         Program.Start(dataDir);
+        if (unknownItem != null) EngineHost.RegisterScene("lvlNiki01", () => { LevelScene.Build(); GameObject.Find("DefaultLvlSetuper").GetComponent<DefaultLvlSetuper>().defInventoryList.Insert(0, new ShortItem(unknownItem, 1)); });
         Do("click NewGameButton", "wait 29");
         Assert.Equal("mainMenu_a", SceneManager.GetActiveScene().name);
         Assert.True(GameObject.Find("Intro").GetComponent<Animator>().GetBool("intro"));
