@@ -203,7 +203,7 @@ public class Console : MonoBehaviour
 	/// <summary>
 	/// Splits the line on spaces into at most 5 words. Runs of spaces and leading spaces do not
 	/// create empty words, and absent words stay null. For example "add  key 3" gives
-	/// ["add","key","3",null,null]. A sixth word overflows the array and throws.
+	/// ["add","key","3",null,null]. Words after the fifth are dropped.
 	/// </summary>
 	private void Respond(string text)
 	{
@@ -221,6 +221,7 @@ public class Console : MonoBehaviour
 				continue;
 			}
 
+			if(wordsIdx >= orders.Length) break;
 			orders[wordsIdx] += c;
 		}
 

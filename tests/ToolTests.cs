@@ -75,6 +75,7 @@ public class ToolTests : EngineTest
         Assert.EndsWith("There is no xx -item.", Cmd("add xx"));
         Assert.EndsWith("...remove what?", Cmd("remove"));
         Assert.EndsWith("Ismeretlen Parancs:</color>frobnicate now", Cmd("frobnicate now"));
+        Assert.EndsWith("Ismeretlen Parancs:</color>frobnicate a b c d e", Cmd("frobnicate a b c d e"));
         Assert.Equal(string.Empty, Console.instance.inputField.text);
 
         Cmd("off");
