@@ -215,14 +215,14 @@ public class GameSaver : MonoBehaviour
         Texture2D result = new Texture2D(Mathf.FloorToInt(texture.width * finalRatio), Mathf.FloorToInt(texture.height * finalRatio));
         // Each result pixel averages a block of source pixels convert.x by convert.y in size, e.g.
         // a 4x4 block at ratio 0.25. When the texture is scaled up, convert is below 1 and the
-        // block size floors to 0.
+        // block is the single source pixel under the result pixel.
         Vector2 convert = new Vector2((float)texture.width / result.width, (float)texture.height / result.height);
         for (int x = 0; x < result.width; x++)
         {
             for (int y = 0; y < result.height; y++)
             {
                 Color[] colors = texture.GetPixels(Mathf.FloorToInt(x * convert.x), Mathf.FloorToInt(y * convert.y),
-                    Mathf.FloorToInt(convert.x), Mathf.FloorToInt(convert.y));
+                    Math.Max(1, Mathf.FloorToInt(convert.x)), Math.Max(1, Mathf.FloorToInt(convert.y)));
                 Color avrageColor = GetAvargeColor(colors);
                 result.SetPixel(x, y, avrageColor);
             }

@@ -294,6 +294,10 @@ public class ToolTests : EngineTest
 
         Texture t = shot.meshRenderer.material.mainTexture;
         Assert.Equal((300, 168), (t.width, t.height));
+        Texture2D small = new Texture2D(10, 5);
+        small.SetPixels(Enumerable.Repeat(Color.red, 50).ToArray());
+        Texture2D big = GameSaver.Texture2DFitTo(300, 300, small);
+        Assert.Equal((300, 150, Color.red), (big.width, big.height, big.GetPixel(299, 149)));
         Assert.Contains("Make screenshot!", log);
         Assert.Empty(Errors);
     }
