@@ -68,6 +68,9 @@ public class PauseMenu : MonoBehaviour {
             if(TheGame.playerControll)
                 Pause();
         }
+        // Keys typed on a keyboard edit the name while the save panel is shown.
+        if (menu2.activeInHierarchy)
+            HandleInputText();
         // The on-screen keyboard result is copied into the name only once it reports done, then
         // dropped.
         if (menu2.gameObject.activeSelf && keyboard != null)

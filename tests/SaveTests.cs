@@ -68,12 +68,15 @@ public class SaveTests : EngineTest
         Assert.Empty(Errors);
     }
 
-    [Fact]
-    public void PauseMenuSavesUnderTheTypedName()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)] // typed on a desktop keyboard: Backspace, letters, Return
+    public void PauseMenuSavesUnderTheTypedName(bool keys)
     {
         NewGame();
         PickUpTheKey();
-        foreach (string line in new[] { "key Escape", "click mentes", "click inputText", "type padlas", "click mentesGomb" }) Program.Do(line);
+        foreach (string line in keys ? new[] { "key Escape", "click mentes" } : new[] { "key Escape", "click mentes", "click inputText", "type padlas", "click mentesGomb" }) Program.Do(line);
+        foreach (char c in keys ? "\b\b\b\bpadlas\r" : "") { Input.SetKey((KeyCode)c, true); Input.Type(c.ToString()); EngineHost.Step(); Input.SetKey((KeyCode)c, false); EngineHost.Step(); }
 
         string file = Path.GetFileName(Assert.Single(Saves()));
         Assert.StartsWith("padlas", file);
