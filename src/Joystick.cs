@@ -77,7 +77,7 @@ public class Joystick {
 					if (Input.touches [count].phase != TouchPhase.Ended &&
 					   Input.touches [count].phase != TouchPhase.Canceled) {
 						//we set this touch as the new joystick's touch
-						touchID = Input.touches [count].fingerId;
+						touchID = count;
 						dead = false;
 						//we stop the loop
 						break;

@@ -121,6 +121,16 @@ public class TouchTests : EngineTest
         Assert.True(Niki.transform.position.x < x - 0.9f);
     }
 
+    [Fact]
+    public void DeadJoystickTakesANewTouchByItsPlaceAmongTheTouches()
+    {
+        Joystick stickAlone = new Joystick(0, 0.1f, 0.015f, joy) { dead = true };
+        Touch(button, joy + new Vector2(-60, 0)); // finger 1 is the only touch, at place 0
+        stickAlone.Update();
+        stickAlone.Update();
+        Assert.True(stickAlone.isLeft());
+    }
+
     [Theory]
     [InlineData(0, 0.3f)]
     [InlineData(30, 0.1f)] // a short step into the walk band
