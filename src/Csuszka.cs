@@ -61,8 +61,8 @@ public class Csuszka : MonoBehaviour {
 
 		// The handle y runs from 0 down to negative values, so it is negated before dividing. For
 		// example, 160 free units over 8 steps gives 20 per step, and y = -45 gives index 2. With
-		// 12 or fewer items the step count is zero or negative.
-		curIndex = Mathf.FloorToInt(relativeDist / (oneZone * -1));
+		// 12 or fewer items there is no step and every item fits, so the index stays 0.
+		curIndex = baseIdxZone > 0 ? Mathf.FloorToInt(relativeDist / (oneZone * -1)) : 0;
 	}
 
 	private void CalculateCursorDistance(){

@@ -123,6 +123,22 @@ public class MenuTests : EngineTest
     }
 
     [Fact]
+    public void MenuLoadListHandleOverTwelveOrFewerSavesStaysAtTheFirst()
+    {
+        MakeSaves(10);
+        Restart();
+        Do("click LoadButton", "wait 0.1");
+        Csuszka handle = Menu.loadGameCanvas.GetComponent<LoadGameLvl>().csuszka;
+        handle.gameObject.SetActive(true);
+        handle.SetSizes(11);
+        Drag(handle, 0);
+
+        Assert.Equal(0, handle.curIndex);
+        Assert.Equal(11, Rows().Length);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
     public void MenuScreensSwitchAndExitQuits()
     {
         MakeSaves(0);
