@@ -65,7 +65,8 @@ public class PauseMenu : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         if (HInput.KeyUp("Pause") || Input.GetKeyUp(KeyCode.Escape)) {
-            if(TheGame.playerControll)
+            // Control is off while paused, so the open menu lets the key resume.
+            if(TheGame.playerControll || pauseMenuCanvas.activeSelf)
                 Pause();
         }
         // Keys typed on a keyboard edit the name while the save panel is shown.
