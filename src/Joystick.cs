@@ -180,11 +180,10 @@ public class Joystick {
 	}
 
 	/// <summary>
-	/// preState.y is always at most 2, so this is true whenever isUp is true, not only on the first
-	/// frame.
+	/// This is true only on the frame that y first moves into the up band.
 	/// </summary>
 	public bool isUpDown(){
-		if (isUp()&&(preState.y<=2)) {
+		if (isUp()&&(preState.y<=1)) {
 			return true;
 		}
 		return false;
@@ -205,7 +204,7 @@ public class Joystick {
 	}
 
 	public bool isDownDown(){
-		if (isDown()&&(preState.y>=-2)) {
+		if (isDown()&&(preState.y>=-1)) {
 			return true;
 		}
 		return false;
