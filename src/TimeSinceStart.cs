@@ -60,5 +60,6 @@ public class TimeSinceStart : MonoBehaviour {
         if (routine != null) {
             StopCoroutine(routine);
         }
+        thisText.text = string.Empty;
     }
 }
