@@ -22,6 +22,7 @@ public class ScreenshotTest : MonoBehaviour
         Texture2D origScreen = GameSaver.MakeScreenshot();
         // The capture is resized to 300 by 300 before being shown on the mesh.
         Texture2D resizedScreen = GameSaver.Texture2DFitTo(300,300,origScreen);
+        Destroy(origScreen);
         meshRenderer.material.mainTexture = resizedScreen;
     }
 }
