@@ -155,13 +155,12 @@ public class Console : MonoBehaviour
 							backspaceDown = 0;
 						}
 
-						// Key names ending in a digit, such as "Alpha5" or "Keypad5", all give
-						// that digit. This includes any other KeyCode whose name ends in a digit,
-						// for example "F1" gives "1".
+						// The digit keys, "Alpha5" or "Keypad5", give their digit. Other KeyCodes
+						// whose name ends in a digit, such as "Mouse0" or "F1", give nothing.
 						var lowerCplxtCode = code.ToString().ToLower();
 						var lastChar = lowerCplxtCode.Substring(lowerCplxtCode.Length - 1, 1);
 
-						if(lastChar == "0" || lastChar == "1" || lastChar == "2" || lastChar == "3" || lastChar == "4" || lastChar == "5" || lastChar == "6" || lastChar == "7" || lastChar == "8" || lastChar == "9"){
+						if((lowerCplxtCode.StartsWith("alpha") || lowerCplxtCode.StartsWith("keypad")) && (lastChar == "0" || lastChar == "1" || lastChar == "2" || lastChar == "3" || lastChar == "4" || lastChar == "5" || lastChar == "6" || lastChar == "7" || lastChar == "8" || lastChar == "9")){
 							inputText += lastChar;
 							Reset();
 						}
