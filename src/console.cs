@@ -137,10 +137,11 @@ public class Console : MonoBehaviour
 						}
 
 						// Respond runs before Reset so that command output added through AddText
-						// is shown. AddText also clears inputText.
+						// is shown. The line is cleared once it has run.
 						if(code.ToString() == "Return" && inputText != string.Empty){
 
 							Respond(inputText);
+							inputText = string.Empty;
 							Reset();
 						}
 
@@ -965,7 +966,7 @@ public class Console : MonoBehaviour
 
 	/// <summary>
 	/// Static entry point for other scripts. It finds the console by the object name "Console" and
-	/// does not use instance.
+	/// does not use instance. The command line being typed is kept.
 	/// </summary>
 	public static void Log(string text){
 		GameObject console = GameObject.Find("Console");
@@ -975,7 +976,9 @@ public class Console : MonoBehaviour
 		}
 
 		var conObj = console.GetComponent<Console>();
+		var typed = conObj.inputText;
 		conObj.AddText(text, false);
+		conObj.inputText = typed;
 	}
 
 	/// <summary>
