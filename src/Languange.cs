@@ -490,11 +490,11 @@ public static class Languange {
 				}
 			}
 			//CamControll
-			CamControll.instance = Camera.main.GetComponent<CamControll>();
-			if(CamControll.instance != null) {
-				for(int i = 0; i < CamControll.instance.tips.Length; i++) {
-					AddText(GetMD5(CamControll.instance.tips[i].text), "Magyar", CamControll.instance.tips[i].text);
-					AddText(GetMD5(CamControll.instance.tips[i].text), "English", CamControll.instance.tips[i].text);
+			CamControll camObj = Camera.main != null ? Camera.main.GetComponent<CamControll>() : null;
+			if(camObj != null) {
+				for(int i = 0; i < camObj.tips.Length; i++) {
+					AddText(GetMD5(camObj.tips[i].text), "Magyar", camObj.tips[i].text);
+					AddText(GetMD5(camObj.tips[i].text), "English", camObj.tips[i].text);
 				}
 			}
 			//Pickable
