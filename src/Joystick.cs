@@ -77,7 +77,7 @@ public class Joystick {
 					if (Input.touches [count].phase != TouchPhase.Ended &&
 					   Input.touches [count].phase != TouchPhase.Canceled) {
 						//we set this touch as the new joystick's touch
-						touchID = Input.touches [count].fingerId;
+						touchID = count;
 						dead = false;
 						//we stop the loop
 						break;
@@ -180,11 +180,10 @@ public class Joystick {
 	}
 
 	/// <summary>
-	/// preState.y is always at most 2, so this is true whenever isUp is true, not only on the first
-	/// frame.
+	/// This is true only on the frame that y first moves into the up band.
 	/// </summary>
 	public bool isUpDown(){
-		if (isUp()&&(preState.y<=2)) {
+		if (isUp()&&(preState.y<=1)) {
 			return true;
 		}
 		return false;
@@ -205,7 +204,7 @@ public class Joystick {
 	}
 
 	public bool isDownDown(){
-		if (isDown()&&(preState.y>=-2)) {
+		if (isDown()&&(preState.y>=-1)) {
 			return true;
 		}
 		return false;

@@ -65,9 +65,13 @@ public class PauseMenu : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         if (HInput.KeyUp("Pause") || Input.GetKeyUp(KeyCode.Escape)) {
-            if(TheGame.playerControll)
+            // Control is off while paused, so the open menu lets the key resume.
+            if(TheGame.playerControll || pauseMenuCanvas.activeSelf)
                 Pause();
         }
+        // Keys typed on a keyboard edit the name while the save panel is shown.
+        if (menu2.activeInHierarchy)
+            HandleInputText();
         // The on-screen keyboard result is copied into the name only once it reports done, then
         // dropped.
         if (menu2.gameObject.activeSelf && keyboard != null)

@@ -137,10 +137,11 @@ public class Console : MonoBehaviour
 						}
 
 						// Respond runs before Reset so that command output added through AddText
-						// is shown. AddText also clears inputText.
+						// is shown. The line is cleared once it has run.
 						if(code.ToString() == "Return" && inputText != string.Empty){
 
 							Respond(inputText);
+							inputText = string.Empty;
 							Reset();
 						}
 
@@ -155,13 +156,12 @@ public class Console : MonoBehaviour
 							backspaceDown = 0;
 						}
 
-						// Key names ending in a digit, such as "Alpha5" or "Keypad5", all give
-						// that digit. This includes any other KeyCode whose name ends in a digit,
-						// for example "F1" gives "1".
+						// The digit keys, "Alpha5" or "Keypad5", give their digit. Other KeyCodes
+						// whose name ends in a digit, such as "Mouse0" or "F1", give nothing.
 						var lowerCplxtCode = code.ToString().ToLower();
 						var lastChar = lowerCplxtCode.Substring(lowerCplxtCode.Length - 1, 1);
 
-						if(lastChar == "0" || lastChar == "1" || lastChar == "2" || lastChar == "3" || lastChar == "4" || lastChar == "5" || lastChar == "6" || lastChar == "7" || lastChar == "8" || lastChar == "9"){
+						if((lowerCplxtCode.StartsWith("alpha") || lowerCplxtCode.StartsWith("keypad")) && (lastChar == "0" || lastChar == "1" || lastChar == "2" || lastChar == "3" || lastChar == "4" || lastChar == "5" || lastChar == "6" || lastChar == "7" || lastChar == "8" || lastChar == "9")){
 							inputText += lastChar;
 							Reset();
 						}
@@ -203,7 +203,7 @@ public class Console : MonoBehaviour
 	/// <summary>
 	/// Splits the line on spaces into at most 5 words. Runs of spaces and leading spaces do not
 	/// create empty words, and absent words stay null. For example "add  key 3" gives
-	/// ["add","key","3",null,null]. A sixth word overflows the array and throws.
+	/// ["add","key","3",null,null]. Words after the fifth are dropped.
 	/// </summary>
 	private void Respond(string text)
 	{
@@ -221,6 +221,7 @@ public class Console : MonoBehaviour
 				continue;
 			}
 
+			if(wordsIdx >= orders.Length) break;
 			orders[wordsIdx] += c;
 		}
 
@@ -965,7 +966,7 @@ public class Console : MonoBehaviour
 
 	/// <summary>
 	/// Static entry point for other scripts. It finds the console by the object name "Console" and
-	/// does not use instance.
+	/// does not use instance. The command line being typed is kept.
 	/// </summary>
 	public static void Log(string text){
 		GameObject console = GameObject.Find("Console");
@@ -975,7 +976,9 @@ public class Console : MonoBehaviour
 		}
 
 		var conObj = console.GetComponent<Console>();
+		var typed = conObj.inputText;
 		conObj.AddText(text, false);
+		conObj.inputText = typed;
 	}
 
 	/// <summary>

@@ -34,10 +34,13 @@ public class MenuTests : EngineTest
         Assert.Empty(Errors);
     }
 
-    [Fact]
-    public void MenuNewGameReachesTheFirstLevelAfterTheIntro()
+    [Theory]
+    [InlineData(null)]
+    [InlineData("nincsIlyen")] // a default item that does not exist is skipped
+    public void MenuNewGameReachesTheFirstLevelAfterTheIntro(string unknownItem)
     {
         Program.Start(dataDir);
+        if (unknownItem != null) EngineHost.RegisterScene("lvlNiki01", () => { LevelScene.Build(); GameObject.Find("DefaultLvlSetuper").GetComponent<DefaultLvlSetuper>().defInventoryList.Insert(0, new ShortItem(unknownItem, 1)); });
         Do("click NewGameButton", "wait 29");
         Assert.Equal("mainMenu_a", SceneManager.GetActiveScene().name);
         Assert.True(GameObject.Find("Intro").GetComponent<Animator>().GetBool("intro"));
@@ -116,6 +119,22 @@ public class MenuTests : EngineTest
         Do("click saveButton 12", "wait 1");
         Assert.Equal("lvlNiki01", SceneManager.GetActiveScene().name);
         Assert.Equal(11, Player.instance.transform.position.x, 3);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void MenuLoadListHandleOverTwelveOrFewerSavesStaysAtTheFirst()
+    {
+        MakeSaves(10);
+        Restart();
+        Do("click LoadButton", "wait 0.1");
+        Csuszka handle = Menu.loadGameCanvas.GetComponent<LoadGameLvl>().csuszka;
+        handle.gameObject.SetActive(true);
+        handle.SetSizes(11);
+        Drag(handle, 0);
+
+        Assert.Equal(0, handle.curIndex);
+        Assert.Equal(11, Rows().Length);
         Assert.Empty(Errors);
     }
 

@@ -75,6 +75,7 @@ public class ToolTests : EngineTest
         Assert.EndsWith("There is no xx -item.", Cmd("add xx"));
         Assert.EndsWith("...remove what?", Cmd("remove"));
         Assert.EndsWith("Ismeretlen Parancs:</color>frobnicate now", Cmd("frobnicate now"));
+        Assert.EndsWith("Ismeretlen Parancs:</color>frobnicate a b c d e", Cmd("frobnicate a b c d e"));
         Assert.Equal(string.Empty, Console.instance.inputField.text);
 
         Cmd("off");
@@ -293,6 +294,10 @@ public class ToolTests : EngineTest
 
         Texture t = shot.meshRenderer.material.mainTexture;
         Assert.Equal((300, 168), (t.width, t.height));
+        Texture2D small = new Texture2D(10, 5);
+        small.SetPixels(Enumerable.Repeat(Color.red, 50).ToArray());
+        Texture2D big = GameSaver.Texture2DFitTo(300, 300, small);
+        Assert.Equal((300, 150, Color.red), (big.width, big.height, big.GetPixel(299, 149)));
         Assert.Contains("Make screenshot!", log);
         Assert.Empty(Errors);
     }
