@@ -79,6 +79,8 @@ public class Dialoge : MonoBehaviour {
    if (textId == "END") {
     break;
    }
+   // A line that is missing, or whose actor is missing or has no text canvas, ends the dialogue.
+   bool shown = false;
    for (int i = 0; i < szovegek.Length; i++) {
     if (szovegek[i].id == textId) {
      for (int j = 0; j < this.resztvevok.Length; j++) {
@@ -91,12 +93,16 @@ public class Dialoge : MonoBehaviour {
         curCanvas.Off ();
         yield return new WaitForSeconds (.5f);
         textId = szovegek[i].nextSzovegId;
+        shown = true;
        }
 
        break;
       }
      }
     }
+   }
+   if (shown == false) {
+    break;
    }
   }
   Stop ();
@@ -166,7 +172,10 @@ public class Dialoge : MonoBehaviour {
   }
 
   for (int i = 0; i < resztvevok.Length; i++) {
-   resztvevok[i].GetComponentInChildren<TextingCanvas> ().Off ();
+   TextingCanvas tCanvas = resztvevok[i].GetComponentInChildren<TextingCanvas> ();
+   if (tCanvas != null) {
+    tCanvas.Off ();
+   }
   }
   for (int i = 0; i < endEffect.Length; i++) {
 

@@ -149,6 +149,29 @@ public class DialogueTests : EngineTest
         Assert.Empty(Errors);
     }
 
+    [Fact]
+    public void AutoRunDialogueEndsAtALineWhoseActorHasNoBubble()
+    {
+        NewGame();
+        NPC mom = null;
+        Dialoge talk = null;
+        EngineHost.Build(() =>
+        {
+            mom = Mom();
+            talk = Talk(mom, new Valasz[0]);
+            talk.autoRun = true;
+            talk.resztvevok = new[] { Niki.gameObject, mom.gameObject, Obj("Apa", null) };
+            talk.szovegek[1] = Line("kerdes", "Apa", "Szia!", "END");
+        });
+        EngineHost.Run(0.2f);
+        Assert.Equal("Szia Niki!", Says(mom));
+        EngineHost.Run(2);
+
+        Assert.False(talk.running);
+        Assert.True(mom.transform.localScale.x < 0);
+        Assert.Empty(Errors);
+    }
+
     [Theory]
     [InlineData("HaveItem:mandarin", true)]
     [InlineData("HaveItem:kulcs", false)]
