@@ -10,12 +10,12 @@ public class CameraShowZone : MonoBehaviour
     public float nearDistance = 0.1f;
     public float speed = 10;
     public bool removePlayerControll = true;
+    bool showing;
 
     private void OnTriggerEnter2D(Collider2D collider)
     {
-        // Starts a tour only when there is at least one target; entering again during a tour
-        // starts a second one.
-        if (collider.tag == "Player" && targets.Length > 0)
+        // Starts a tour only when there is at least one target and no tour is running.
+        if (collider.tag == "Player" && targets.Length > 0 && !showing)
         {
             StartCoroutine(CameraShow());
         }
@@ -23,6 +23,7 @@ public class CameraShowZone : MonoBehaviour
 
     IEnumerator CameraShow()
     {
+        showing = true;
         if(removePlayerControll)
         TheGame.playerControll = false;
 
@@ -54,8 +55,9 @@ public class CameraShowZone : MonoBehaviour
                     Vector3 v3 = targets[i].transform.position - Camera.main.transform.position;
                     v3.z = 0;
                     v3.Normalize();
-                    // Moves at speed units per second toward the target in the XY plane only.
-                    Camera.main.transform.Translate(v3 * speed * Time.deltaTime, Space.Self);
+                    // Moves at speed units per second toward the target in the XY plane only, never
+                    // past it.
+                    Camera.main.transform.Translate(v3 * System.Math.Min(speed * Time.deltaTime, curDist), Space.Self);
                 }
                 yield return new WaitForEndOfFrame();
             }
@@ -78,12 +80,13 @@ public class CameraShowZone : MonoBehaviour
             {
                 Vector2 v2 = playerP - camP;
                 v2.Normalize();
-                Camera.main.transform.Translate(new Vector3(v2.x, v2.y,0) * speed * Time.deltaTime);
+                Camera.main.transform.Translate(new Vector3(v2.x, v2.y,0) * System.Math.Min(speed * Time.deltaTime, dist));
             }
             yield return new WaitForEndOfFrame();
         }
 
         CamControll.instance.target = originalTarget;
+        showing = false;
         if (removePlayerControll)
             TheGame.playerControll = true;
 

@@ -386,10 +386,14 @@ public class ToolTests : EngineTest
         Assert.Empty(Errors);
     }
 
-    [Fact]
-    public void ShowZoneToursItsTargetsAndGivesTheCameraBack()
+    [Theory]
+    [InlineData(60)]
+    [InlineData(29)]
+    [InlineData(28)]
+    public void ShowZoneToursItsTargetsAndGivesTheCameraBack(int fps)
     {
         NewGame();
+        EngineHost.frameLength = 1f / fps;
         Transform cam = Camera.main.transform;
         CameraShowZone show = Obj<CameraShowZone>("showZone", new Vector3(13, 2, 0), 2);
         show.targets = new[] { new Vector3(13, 12, 0), new Vector3(3, 12, 0) }.Select(p => new GameObject("target") { transform = { position = p } }).ToArray();
@@ -403,11 +407,28 @@ public class ToolTests : EngineTest
         EngineHost.Run(1.6f);
         Near(new Vector3(3, 12, -100), cam.position);
         EngineHost.Run(3);
+        EngineHost.frameLength = 1f / 60;
 
         Assert.True(TheGame.playerControll);
         Assert.Equal(Player.instance.gameObject, CamControll.instance.target);
         Near(new Vector3(13, 6, -100), cam.position);
         Assert.False(show.gameObject.activeSelf);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void ShowZoneEnteredAgainDuringItsTourStillGivesTheCameraBack()
+    {
+        NewGame();
+        CameraShowZone show = Obj<CameraShowZone>("showZone", new Vector3(13, 2, 0), 2);
+        show.targets = new[] { new GameObject("target") { transform = { position = new Vector3(13, 12, 0) } } };
+        show.useOnce = show.removePlayerControll = false;
+        MoveNiki(16);
+        MoveNiki(13, 2, 0.5f);
+        MoveNiki(16);
+        MoveNiki(13, 2, 6);
+
+        Assert.Equal(Player.instance.gameObject, CamControll.instance.target);
         Assert.Empty(Errors);
     }
 
