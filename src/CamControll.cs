@@ -683,15 +683,15 @@ public class CamControll : MonoBehaviour
 		if (on == true)
 		{
 			TheGame.playerControll = false;
-			// Requires at least one valid tip; otherwise GetATipp never returns.
+			// Without a valid tip GetATipp gives an empty one, so neither image nor text shows.
 			Tipp ti = GetATipp();
 			if (ti.image != null)
 			{
 				tipImage.sprite = ti.image;
+				tipImage.enabled = true;
 			}
 			else
 			{
-				// The image stays disabled on later calls even if a later tip has an image.
 				tipImage.enabled = false;
 			}
 			if (ti.text == string.Empty || ti.text == null)
@@ -700,6 +700,7 @@ public class CamControll : MonoBehaviour
 			}
 			else
 			{
+				tipText.enabled = true;
 				bool isKey = false;
 				string key = string.Empty;
 				char[] textChars = ti.text.ToCharArray();
@@ -750,8 +751,12 @@ public class CamControll : MonoBehaviour
 	Tipp GetATipp()
 	{
 		Tipp ti = null;
-		// Picks at random until a valid tip turns up; it loops forever if there are none or the
-		// array is empty.
+		// Picks at random until a valid tip turns up; with none valid, or none at all, an empty
+		// tip.
+		if (System.Array.Exists(tips, t => t.isValid()) == false)
+		{
+			return new Tipp();
+		}
 		while (ti == null)
 		{
 			int b = UnityEngine.Random.Range(0, tips.Length);

@@ -586,6 +586,12 @@ public class DialogueTests : EngineTest
     {
         NewGame();
         CamControll cam = CamControll.instance;
+        foreach (Tipp[] none in new[] { new Tipp[0], new[] { new Tipp { text = "A pince után.", feltetel = "pinceLatva" } } })
+        {
+            cam.tips = none;
+            cam.LoadingScreen(true);
+            Assert.False(cam.tipText.enabled);
+        }
         cam.tips = new[] { new Tipp { text = "Mindig." }, new Tipp { text = "A pince után.", feltetel = "pinceLatva" } };
         UnityEngine.Random.InitState(7);
         HashSet<string> Shown()
@@ -596,6 +602,7 @@ public class DialogueTests : EngineTest
             return seen;
         }
         Assert.Equal(new[] { "Mindig." }, Shown());
+        Assert.True(cam.tipText.enabled);
         TheGame.curSave.AddSpecialSave("pinceLatva", "true");
         Assert.Equal(new[] { "A pince után.", "Mindig." }, Shown().OrderBy(t => t));
         Assert.Empty(Errors);
