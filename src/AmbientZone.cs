@@ -13,10 +13,14 @@ public class AmbientZone : MonoBehaviour
         // The ambient colour at start is kept and restored when the player leaves.
         basicColor = RenderSettings.ambientLight;
         // Without a collider, the zone's colour is applied immediately at start and the trigger
-        // collider is disabled.
+        // collider, if any, is disabled.
         if(dontNeedCollider)
         {
-            gameObject.GetComponent<Collider2D>().enabled = false;
+            Collider2D myCollider = gameObject.GetComponent<Collider2D>();
+            if (myCollider != null)
+            {
+                myCollider.enabled = false;
+            }
             OnPlayerEnter();
         }
     }

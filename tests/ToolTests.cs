@@ -443,6 +443,11 @@ public class ToolTests : EngineTest
         Assert.Equal(Color.red.ToString(), RenderSettings.ambientLight.ToString());
         MoveNiki(16, 2, 1.2f);
         Assert.Equal(basic.ToString(), RenderSettings.ambientLight.ToString());
+        AmbientZone everywhere = Obj<AmbientZone>("ambientEverywhere", new Vector3(40, 2, 0));
+        everywhere.dontNeedCollider = true;
+        everywhere.color = Color.blue;
+        EngineHost.Run(1.2f);
+        Assert.Equal(Color.blue.ToString(), RenderSettings.ambientLight.ToString());
 
         Vector3 still = cc.transform.position;
         cc.CameraShake(0.5f, 1);
