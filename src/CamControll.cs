@@ -49,6 +49,7 @@ public class CamControll : MonoBehaviour
 	[Header("Effects:")]
 	public Animator cameraBlinks = null;
 	private bool shakeing = false;
+	private Coroutine shakeRoutine = null;
 	public AudioSource source = null;
 	public RawImage blinkObject = null;
 	public Animator bloodEyeAnim = null;
@@ -70,7 +71,8 @@ public class CamControll : MonoBehaviour
 		instance = this;
 		if (blackCanvas == null)
 		{
-			blackCanvas = this.gameObject.transform.Find("BlackCanvas").gameObject;
+			Transform blackCanvasTransform = this.gameObject.transform.Find("BlackCanvas");
+			blackCanvas = blackCanvasTransform != null ? blackCanvasTransform.gameObject : null;
 			if (blackCanvas == null)
 			{
 				Debug.Log("BlackCanvas not found!!!");
@@ -476,10 +478,12 @@ public class CamControll : MonoBehaviour
 
 	public void CameraShake(float amplitude, float duration, float delay, bool haveSound)
 	{
-		// The string overload stops only coroutines started by name; this one is started from an
-		// IEnumerator, so an earlier shake is not stopped by it.
-		StopCoroutine("CameraShakeEnum");
-		StartCoroutine(CameraShakeEnum(amplitude, duration, delay, haveSound));
+		// An earlier shake still running is stopped, so only one jitters the camera.
+		if (shakeRoutine != null)
+		{
+			StopCoroutine(shakeRoutine);
+		}
+		shakeRoutine = StartCoroutine(CameraShakeEnum(amplitude, duration, delay, haveSound));
 	}
 
 	public void CameraShake(float amplitude, float duration, float delay)
@@ -568,10 +572,9 @@ public class CamControll : MonoBehaviour
 			posiPos.x -= xPos;
 			posiPos.y -= yPos;
 
-			// Random.value is in 0..1, so each offset is between -amplitude and 0; the shake only
-			// pushes left and down.
-			xPos = (UnityEngine.Random.value - 1f) * amplitude;
-			yPos = (UnityEngine.Random.value - 1f) * amplitude;
+			// Random.value is in 0..1, so each offset is between -amplitude and amplitude.
+			xPos = (UnityEngine.Random.value * 2f - 1f) * amplitude;
+			yPos = (UnityEngine.Random.value * 2f - 1f) * amplitude;
 
 			posiPos.x += xPos;
 			posiPos.y += yPos;
