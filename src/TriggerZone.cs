@@ -348,8 +348,8 @@ public class TriggerZone : MonoBehaviour {
 
 		//special save
 		if (specialSaveId != string.Empty) {
-			// An empty value skips the special save write.
-			if (specialSaveValue != string.Empty) {
+			// An empty value, or no current save, skips the special save write.
+			if (specialSaveValue != string.Empty && TheGame.curSave != null) {
 				TheGame.curSave.AddSpecialSave(specialSaveId, specialSaveValue);
 			}
 		}

@@ -326,6 +326,26 @@ public class DialogueTests : EngineTest
         Assert.Empty(Errors);
     }
 
+    [Fact]
+    public void TriggerZoneWithoutACurrentSaveStillRunsItsOtherEffects()
+    {
+        NewGame();
+        TriggerZone zone = null;
+        EngineHost.Build(() =>
+        {
+            zone = TriggerZoneHere("mentesNelkulZona");
+            zone.needSpecialSaveID = zone.specialSaveId = "kapu";
+            zone.specialSaveValue = "nyitva";
+            zone.removeControll = true;
+        });
+        TheGame.curSave = null;
+        EngineHost.Run(0.2f);
+
+        Assert.False(TheGame.playerControll);
+        Assert.False(zone.gameObject.activeSelf);
+        Assert.Empty(Errors);
+    }
+
     [Theory]
     [InlineData("", "", "", true)]
     [InlineData("have:mandarin:3", "", "", false)]
