@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -100,7 +101,7 @@ public class AnimationHelper : MonoBehaviour {
   CamControll.instance.Almos ();
  }
  public void SetCameraBlinkScale (string scale) {
-  CamControll.instance.BlinksScale (float.Parse (scale));
+  CamControll.instance.BlinksScale (float.Parse (scale, CultureInfo.InvariantCulture));
  }
  public void CameraZoomTo (string target) {
 
@@ -144,7 +145,7 @@ public class AnimationHelper : MonoBehaviour {
    }
   }
 
-  CamControll.instance.ZoomTo (new Vector2 (float.Parse (s1), float.Parse (s2)), float.Parse (s3), float.Parse (s4));
+  CamControll.instance.ZoomTo (new Vector2 (float.Parse (s1, CultureInfo.InvariantCulture), float.Parse (s2, CultureInfo.InvariantCulture)), float.Parse (s3, CultureInfo.InvariantCulture), float.Parse (s4, CultureInfo.InvariantCulture));
  }
 
  public void DisableObj () {

@@ -244,9 +244,8 @@ public class NPC : MonoBehaviour
     /// </summary>
     void WalkTo(string x) {
         float xf;
-        // Parsing uses the current culture, so the decimal separator depends on the machine's
-        // settings.
-        if(float.TryParse(x, out xf)){
+        // Parsing is culture-independent, so the decimal separator is always a dot.
+        if(float.TryParse(x, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out xf)){
             Vector3 toPos = gameObject.transform.position;
             toPos.x = xf;
             WalkTo(toPos);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -507,6 +508,19 @@ public class DialogueTests : EngineTest
 
         Assert.Equal(NPC.State.IDLE, mom.state);
         Assert.InRange(mom.transform.position.x, 8, 9);
+
+        // The numbers are read with a dot whatever the machine's decimal separator.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        scene.gameObject.SendMessage("SetMessageValue", "12.5");
+        scene.gameObject.SendMessage("SendMessage", "WalkTo");
+        scene.gameObject.SendMessage("SetCameraBlinkScale", "0.5");
+        scene.gameObject.SendMessage("CameraZoomTo", "1.5,2.5,6.5,0.5");
+        CultureInfo.CurrentCulture = culture;
+        EngineHost.Run(2);
+        Assert.InRange(mom.transform.position.x, 11.5, 12.5);
+        Assert.Equal(0.5f, CamControll.instance.cameraBlinks.GetFloat("blinkScale"));
+        Assert.Equal(6.5f, Camera.main.orthographicSize, 1);
         Assert.Empty(Errors);
     }
 
