@@ -11,11 +11,11 @@ public class MobileDebug : MonoBehaviour
 
     private void Awake()
     {
-        // A second instance destroys the existing one and does not register itself, so instance is
-        // left pointing at a destroyed object.
+        // A second instance destroys the existing one and registers itself in its place.
         if (instance != null)
         {
             Destroy(instance.gameObject);
+            instance = this;
         }
         else
         {

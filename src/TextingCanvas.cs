@@ -190,7 +190,10 @@ public class TextingCanvas : MonoBehaviour {
             if (!inColorText)
                 chr++;
         }
-        // With no line break the width comes from the full length, tags included.
+        // The last line counts too; with no line break the width comes from the full length,
+        // tags included.
+        if (row > 1 && chr > max)
+            max = chr;
         if (max == 0) {
             max = says.Length;
         }
@@ -251,6 +254,8 @@ public class TextingCanvas : MonoBehaviour {
             if (!inColorText)
                 chr++;
         }
+        if (row > 1 && chr > max)
+            max = chr;
         if (max == 0) {
             max = says.Length;
         }
