@@ -49,6 +49,7 @@ public class CamControll : MonoBehaviour
 	[Header("Effects:")]
 	public Animator cameraBlinks = null;
 	private bool shakeing = false;
+	private Coroutine shakeRoutine = null;
 	public AudioSource source = null;
 	public RawImage blinkObject = null;
 	public Animator bloodEyeAnim = null;
@@ -70,7 +71,8 @@ public class CamControll : MonoBehaviour
 		instance = this;
 		if (blackCanvas == null)
 		{
-			blackCanvas = this.gameObject.transform.Find("BlackCanvas").gameObject;
+			Transform blackCanvasTransform = this.gameObject.transform.Find("BlackCanvas");
+			blackCanvas = blackCanvasTransform != null ? blackCanvasTransform.gameObject : null;
 			if (blackCanvas == null)
 			{
 				Debug.Log("BlackCanvas not found!!!");
@@ -476,10 +478,12 @@ public class CamControll : MonoBehaviour
 
 	public void CameraShake(float amplitude, float duration, float delay, bool haveSound)
 	{
-		// The string overload stops only coroutines started by name; this one is started from an
-		// IEnumerator, so an earlier shake is not stopped by it.
-		StopCoroutine("CameraShakeEnum");
-		StartCoroutine(CameraShakeEnum(amplitude, duration, delay, haveSound));
+		// An earlier shake still running is stopped, so only one jitters the camera.
+		if (shakeRoutine != null)
+		{
+			StopCoroutine(shakeRoutine);
+		}
+		shakeRoutine = StartCoroutine(CameraShakeEnum(amplitude, duration, delay, haveSound));
 	}
 
 	public void CameraShake(float amplitude, float duration, float delay)
@@ -568,10 +572,9 @@ public class CamControll : MonoBehaviour
 			posiPos.x -= xPos;
 			posiPos.y -= yPos;
 
-			// Random.value is in 0..1, so each offset is between -amplitude and 0; the shake only
-			// pushes left and down.
-			xPos = (UnityEngine.Random.value - 1f) * amplitude;
-			yPos = (UnityEngine.Random.value - 1f) * amplitude;
+			// Random.value is in 0..1, so each offset is between -amplitude and amplitude.
+			xPos = (UnityEngine.Random.value * 2f - 1f) * amplitude;
+			yPos = (UnityEngine.Random.value * 2f - 1f) * amplitude;
 
 			posiPos.x += xPos;
 			posiPos.y += yPos;
@@ -683,15 +686,15 @@ public class CamControll : MonoBehaviour
 		if (on == true)
 		{
 			TheGame.playerControll = false;
-			// Requires at least one valid tip; otherwise GetATipp never returns.
+			// Without a valid tip GetATipp gives an empty one, so neither image nor text shows.
 			Tipp ti = GetATipp();
 			if (ti.image != null)
 			{
 				tipImage.sprite = ti.image;
+				tipImage.enabled = true;
 			}
 			else
 			{
-				// The image stays disabled on later calls even if a later tip has an image.
 				tipImage.enabled = false;
 			}
 			if (ti.text == string.Empty || ti.text == null)
@@ -700,6 +703,7 @@ public class CamControll : MonoBehaviour
 			}
 			else
 			{
+				tipText.enabled = true;
 				bool isKey = false;
 				string key = string.Empty;
 				char[] textChars = ti.text.ToCharArray();
@@ -750,8 +754,12 @@ public class CamControll : MonoBehaviour
 	Tipp GetATipp()
 	{
 		Tipp ti = null;
-		// Picks at random until a valid tip turns up; it loops forever if there are none or the
-		// array is empty.
+		// Picks at random until a valid tip turns up; with none valid, or none at all, an empty
+		// tip.
+		if (System.Array.Exists(tips, t => t.isValid()) == false)
+		{
+			return new Tipp();
+		}
 		while (ti == null)
 		{
 			int b = UnityEngine.Random.Range(0, tips.Length);

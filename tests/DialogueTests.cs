@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -145,6 +146,29 @@ public class DialogueTests : EngineTest
         Assert.True(TheGame.playerControll);
         Assert.Equal("", Says(mom));
         Assert.True(mom.myAnim.GetBool("integet"));
+        Assert.True(mom.transform.localScale.x < 0);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void AutoRunDialogueEndsAtALineWhoseActorHasNoBubble()
+    {
+        NewGame();
+        NPC mom = null;
+        Dialoge talk = null;
+        EngineHost.Build(() =>
+        {
+            mom = Mom();
+            talk = Talk(mom, new Valasz[0]);
+            talk.autoRun = true;
+            talk.resztvevok = new[] { Niki.gameObject, mom.gameObject, Obj("Apa", null) };
+            talk.szovegek[1] = Line("kerdes", "Apa", "Szia!", "END");
+        });
+        EngineHost.Run(0.2f);
+        Assert.Equal("Szia Niki!", Says(mom));
+        EngineHost.Run(2);
+
+        Assert.False(talk.running);
         Assert.True(mom.transform.localScale.x < 0);
         Assert.Empty(Errors);
     }
@@ -299,6 +323,26 @@ public class DialogueTests : EngineTest
         Assert.False(hidden.activeSelf);
         Assert.Equal("nyitva", TheGame.curSave.GetSpecialSave("kapu"));
         Assert.True(mom.myAnim.GetBool("telefonal"));
+        Assert.False(zone.gameObject.activeSelf);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void TriggerZoneWithoutACurrentSaveStillRunsItsOtherEffects()
+    {
+        NewGame();
+        TriggerZone zone = null;
+        EngineHost.Build(() =>
+        {
+            zone = TriggerZoneHere("mentesNelkulZona");
+            zone.needSpecialSaveID = zone.specialSaveId = "kapu";
+            zone.specialSaveValue = "nyitva";
+            zone.removeControll = true;
+        });
+        TheGame.curSave = null;
+        EngineHost.Run(0.2f);
+
+        Assert.False(TheGame.playerControll);
         Assert.False(zone.gameObject.activeSelf);
         Assert.Empty(Errors);
     }
@@ -464,6 +508,19 @@ public class DialogueTests : EngineTest
 
         Assert.Equal(NPC.State.IDLE, mom.state);
         Assert.InRange(mom.transform.position.x, 8, 9);
+
+        // The numbers are read with a dot whatever the machine's decimal separator.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        scene.gameObject.SendMessage("SetMessageValue", "12.5");
+        scene.gameObject.SendMessage("SendMessage", "WalkTo");
+        scene.gameObject.SendMessage("SetCameraBlinkScale", "0.5");
+        scene.gameObject.SendMessage("CameraZoomTo", "1.5,2.5,6.5,0.5");
+        CultureInfo.CurrentCulture = culture;
+        EngineHost.Run(2);
+        Assert.InRange(mom.transform.position.x, 11.5, 12.5);
+        Assert.Equal(0.5f, CamControll.instance.cameraBlinks.GetFloat("blinkScale"));
+        Assert.Equal(6.5f, Camera.main.orthographicSize, 1);
         Assert.Empty(Errors);
     }
 
@@ -563,6 +620,12 @@ public class DialogueTests : EngineTest
     {
         NewGame();
         CamControll cam = CamControll.instance;
+        foreach (Tipp[] none in new[] { new Tipp[0], new[] { new Tipp { text = "A pince után.", feltetel = "pinceLatva" } } })
+        {
+            cam.tips = none;
+            cam.LoadingScreen(true);
+            Assert.False(cam.tipText.enabled);
+        }
         cam.tips = new[] { new Tipp { text = "Mindig." }, new Tipp { text = "A pince után.", feltetel = "pinceLatva" } };
         UnityEngine.Random.InitState(7);
         HashSet<string> Shown()
@@ -573,6 +636,7 @@ public class DialogueTests : EngineTest
             return seen;
         }
         Assert.Equal(new[] { "Mindig." }, Shown());
+        Assert.True(cam.tipText.enabled);
         TheGame.curSave.AddSpecialSave("pinceLatva", "true");
         Assert.Equal(new[] { "A pince után.", "Mindig." }, Shown().OrderBy(t => t));
         Assert.Empty(Errors);

@@ -391,10 +391,14 @@ public class ToolTests : EngineTest
         Assert.Empty(Errors);
     }
 
-    [Fact]
-    public void ShowZoneToursItsTargetsAndGivesTheCameraBack()
+    [Theory]
+    [InlineData(60)]
+    [InlineData(29)]
+    [InlineData(28)]
+    public void ShowZoneToursItsTargetsAndGivesTheCameraBack(int fps)
     {
         NewGame();
+        EngineHost.frameLength = 1f / fps;
         Transform cam = Camera.main.transform;
         CameraShowZone show = Obj<CameraShowZone>("showZone", new Vector3(13, 2, 0), 2);
         show.targets = new[] { new Vector3(13, 12, 0), new Vector3(3, 12, 0) }.Select(p => new GameObject("target") { transform = { position = p } }).ToArray();
@@ -408,11 +412,28 @@ public class ToolTests : EngineTest
         EngineHost.Run(1.6f);
         Near(new Vector3(3, 12, -100), cam.position);
         EngineHost.Run(3);
+        EngineHost.frameLength = 1f / 60;
 
         Assert.True(TheGame.playerControll);
         Assert.Equal(Player.instance.gameObject, CamControll.instance.target);
         Near(new Vector3(13, 6, -100), cam.position);
         Assert.False(show.gameObject.activeSelf);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void ShowZoneEnteredAgainDuringItsTourStillGivesTheCameraBack()
+    {
+        NewGame();
+        CameraShowZone show = Obj<CameraShowZone>("showZone", new Vector3(13, 2, 0), 2);
+        show.targets = new[] { new GameObject("target") { transform = { position = new Vector3(13, 12, 0) } } };
+        show.useOnce = show.removePlayerControll = false;
+        MoveNiki(16);
+        MoveNiki(13, 2, 0.5f);
+        MoveNiki(16);
+        MoveNiki(13, 2, 6);
+
+        Assert.Equal(Player.instance.gameObject, CamControll.instance.target);
         Assert.Empty(Errors);
     }
 
@@ -427,6 +448,11 @@ public class ToolTests : EngineTest
         Assert.Equal(Color.red.ToString(), RenderSettings.ambientLight.ToString());
         MoveNiki(16, 2, 1.2f);
         Assert.Equal(basic.ToString(), RenderSettings.ambientLight.ToString());
+        AmbientZone everywhere = Obj<AmbientZone>("ambientEverywhere", new Vector3(40, 2, 0));
+        everywhere.dontNeedCollider = true;
+        everywhere.color = Color.blue;
+        EngineHost.Run(1.2f);
+        Assert.Equal(Color.blue.ToString(), RenderSettings.ambientLight.ToString());
 
         Vector3 still = cc.transform.position;
         cc.CameraShake(0.5f, 1);
