@@ -340,7 +340,8 @@ public class Ajto : MonoBehaviour {
 			Player.instance.Save(targetDoor); 
 			Player.instance.gameObject.SetActive(false);
 			Camera.main.GetComponent<CamControll>().LoadingScreen(true);
-			StartCoroutine(TheGame.LoadLevelEnum(nextLvl,1f));
+			// The load runs on TheGame, as GoOver may have disabled this door for its nextStage.
+			TheGame.instance.LoadLevelEnumStarter(nextLvl,1f);
 		}
 	}
 

@@ -217,6 +217,24 @@ public class SaveTests : EngineTest
         Assert.Empty(Errors);
     }
 
+    [Fact]
+    public void OpenDoorWithANextStageStillLoadsTheNextLevel()
+    {
+        NewGame();
+        Ajto door = Door;
+        door.ajtoState = Ajto.AjtoState.OPEN;
+        door.nextStage = new GameObject("nyitottAjto");
+        Player.instance.transform.position = door.transform.position;
+        EngineHost.Step();
+        Tap();
+        EngineHost.Run(1.5f);
+
+        Assert.True(door == null);
+        Assert.Equal(new Vector3(10, 2, 0), Player.instance.transform.position);
+        Assert.True(Player.instance.gameObject.activeSelf);
+        Assert.Empty(Errors);
+    }
+
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
