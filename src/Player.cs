@@ -1079,8 +1079,8 @@ public class Player : MonoBehaviour
     }
 
     /// <summary>
-    /// The return value tells the caller to remove the used item. The fruit cases remove it
-    /// themselves and return false. Unknown items are passed to the mixing system paired with
+    /// The return value tells the caller to remove the used item. The fruit and spider armor
+    /// cases remove one themselves and return false. Unknown items are passed to the mixing system paired with
     /// "Niki".
     /// </summary>
     public bool UseThis(Item item)
@@ -1107,10 +1107,10 @@ public class Player : MonoBehaviour
                 return false;
             case "spiderArmorOn":
                 StartCoroutine(SpiderArmor(true, item));                
-                return true;
+                return false;
             case "spiderArmorOff":
                 StartCoroutine(SpiderArmor(false, item));                
-                return true;
+                return false;
             case "matchete":
                 UseWeapon("matchete");
                 return false;
@@ -1672,7 +1672,7 @@ public class Player : MonoBehaviour
             spiderArmors[i].SetActive(on);
         }
         Inventory inv = Inventory.instance;
-        inv.RemoveItem(item.ToShortItem());
+        inv.RemoveItem(new ShortItem(item.id, 1));
         if (!on)
         {
             inv.AddItem(TheGame.instance.GetItem("spiderArmorOn"));

@@ -193,6 +193,20 @@ public class InventoryTests : EngineTest
     }
 
     [Fact]
+    public void SpiderArmorOnHeroineUsesUpOneOfTwo()
+    {
+        NewGame();
+        Inventory.instance.AddItem(new Item("spiderArmorOn", 2, null, null, "Pókpáncél", "Pókpáncél"));
+
+        DragItem("spiderArmorOn", Player.instance.gameObject);
+        EngineHost.Run(2.5f);
+
+        Assert.True(Player.instance.spiderArmors[0].activeSelf);
+        Assert.Equal(1, Count("spiderArmorOn"));
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
     public void KeyOnLockedDoorUnlocksItAndIsUsedUp()
     {
         NewGame();
