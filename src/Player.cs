@@ -946,7 +946,8 @@ public class Player : MonoBehaviour
 
                 if (instance.kurt)
                 {
-                    myWeapon.GetComponent<AudioSource>().Stop();
+                    // The horn may be gone already; its sound went with it.
+                    if (myWeapon != null) myWeapon.GetComponent<AudioSource>().Stop();
                     kurt = false;
                 }
             }

@@ -506,6 +506,11 @@ public class CreatureTests : EngineTest
         Assert.True(Niki.kurt && Niki.myWeapon.GetComponent<AudioSource>().isPlaying);
         Assert.Equal(Kutya.State.Escape, d.state);
         Assert.True(d.transform.position.x < -11);
+
+        Niki.DisableWeapon();
+        Run(0.1f);
+        Assert.False(Niki.kurt);
+        Assert.Empty(Errors);
     }
 
     [Fact]
