@@ -438,6 +438,7 @@ public class Rajztabla : MonoBehaviour {
         if (slot == null)
         {
             Debug.Log("Hiba, slot nem található. " + theLetter);
+            return;
         }
 
         Transform card = null;
@@ -453,6 +454,7 @@ public class Rajztabla : MonoBehaviour {
         if (card == null)
         {
             Debug.Log("Hiba, kártya nem található. " + cardLetter);
+            return;
         }
 
         // Only a matching slot and card make the slot busy, holding that card.

@@ -856,6 +856,19 @@ public class DialogueTests : EngineTest
         Assert.Empty(Errors);
     }
 
+    [Fact]
+    public void DrawingBoardWithDigitsInItsSolutionSetsUpWithoutTheirCards()
+    {
+        NewGame();
+        Rajztabla board = null;
+        EngineHost.Build(() => { board = Board("12345"); Viewer(board.gameObject); });
+        EngineHost.Run(0.2f);
+        Tap();
+
+        Assert.Equal("_____", Decoded(board));
+        Assert.Empty(Errors);
+    }
+
     // ---- Job 31: the painting door ----
 
     [Fact]
