@@ -141,7 +141,8 @@ public class Rajztabla : MonoBehaviour {
         }
 
 
-        keyboard = new TouchScreenKeyboard(msg, TouchScreenKeyboardType.Default,
+        // The prompt is the placeholder only, so the keyboard opens empty.
+        keyboard = new TouchScreenKeyboard(string.Empty, TouchScreenKeyboardType.Default,
             false, false, false, false, msg);
 
     }

@@ -869,6 +869,18 @@ public class DialogueTests : EngineTest
         Assert.Empty(Errors);
     }
 
+    [Fact]
+    public void DrawingBoardKeyboardOpensEmpty()
+    {
+        NewGame();
+        Rajztabla board = null;
+        EngineHost.Build(() => board = Board("NIKI"));
+        EngineHost.Run(0.2f);
+        board.ShowKeyboard();
+
+        Assert.Equal("", TouchScreenKeyboard.last.text);
+    }
+
     // ---- Job 31: the painting door ----
 
     [Fact]
