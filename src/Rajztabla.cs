@@ -871,7 +871,7 @@ public class Rajztabla : MonoBehaviour {
 
             input += newst;
 
-            if(input == "chucknorris")
+            if(input.ToLower() == "chucknorris")
             {
                 rajzosPart.SetActive(false);
                 kotosPart.SetActive(true);
