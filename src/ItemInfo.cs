@@ -49,7 +49,7 @@ public class ItemInfo : MonoBehaviour {
 							// NikiLegy does.
 							if(Player.instance != null && Player.instance.state == Player.State.Natural) {
 								Player.instance.Say(itemInfo);
-							} else if(Player.instance.state == Player.State.Fly) {
+							} else if(Player.instance != null && Player.instance.state == Player.State.Fly) {
 								NikiLegy.instance.Say(itemInfo);
 							}
 							if(achHand != null) {

@@ -338,10 +338,13 @@ public class InventoryTests : EngineTest
 
     // ---- Job 25: examining things ----
 
-    [Fact]
-    public void ClickingAPictureMakesHeroineDescribeItAndCountsIt()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ClickingAPictureMakesHeroineDescribeItAndCountsIt(bool noHeroine)
     {
         NewGame();
+        if (noHeroine) { Player.instance.gameObject.SetActive(false); Player.instance = null; }
         GameObject picture = Thing("festmeny", Free, typeof(ItemInfo), typeof(AchivementHandler));
         picture.GetComponent<ItemInfo>().itemInfo = "Egy régi családi kép.";
         picture.GetComponent<AchivementHandler>().thisAchivement = Steam.Achivement.ach_housePictures;
@@ -350,7 +353,7 @@ public class InventoryTests : EngineTest
 
         Program.Do("click festmeny");
 
-        Assert.Equal("Egy régi családi kép.", Said);
+        if (!noHeroine) Assert.Equal("Egy régi családi kép.", Said);
         Assert.Contains("kep1", TheGame.curSave.achSave.housePictures);
         Assert.Empty(Errors);
     }
