@@ -59,7 +59,7 @@ public class Tolhato : MonoBehaviour {
     void ObjExit(GameObject obj) {
         if (obj.tag == "Player") {
             textCanvas.SetActive(false);
-        } else if(obj.tag == "tolhato" || obj.tag == "blocker") {
+        } else if(obj.tag == "tolhato" || obj.tag == "blocker" || obj.tag == "torheto") {
             if (gameObject.transform.position.x < obj.transform.position.x)
                 rightBlocked = false;
             else

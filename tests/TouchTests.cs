@@ -201,6 +201,25 @@ public class TouchTests : EngineTest
         Assert.True(Niki.transform.position.x < -13.9f);
     }
 
+    [Fact]
+    public void UntaggedBoxIsFreedWhenABreakableObjectLeavesIt()
+    {
+        NewGame();
+        Tolhato box = GameObject.Find("doboz01").GetComponent<Tolhato>();
+        box.tag = "Untagged";
+        GameObject crate = new GameObject("lada");
+        crate.AddComponent<BoxCollider2D>();
+        crate.AddComponent<Rigidbody2D>();
+        crate.tag = "torheto";
+        crate.transform.position = new Vector3(-13.5f, 0.8f, 0);
+        EngineHost.Run(0.1f);
+        Assert.True(box.rightBlocked);
+
+        crate.transform.position = new Vector3(-10, 0.8f, 0);
+        EngineHost.Run(0.1f);
+        Assert.False(box.rightBlocked);
+    }
+
     // ---- Job 17: interact ----
 
     [Fact]
