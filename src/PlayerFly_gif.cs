@@ -24,9 +24,9 @@ public class PlayerFly_gif : MonoBehaviour{
     {
         Vector3 ujIrany = target.gameObject.transform.position - gameObject.transform.position;
         ujIrany.Normalize();
-        // Lerp runs from the new direction toward the old one, so a small t keeps mostly the fresh
-        // heading. At furdul 2 and 60 fps, t is about 0.033, so way turns almost at once.
-        way = Vector3.Lerp(ujIrany, way, furdul * Time.deltaTime);
+        // Lerp runs from the old direction toward the new one, so way turns toward the target at
+        // a rate of furdul per second and a bounce off the target fades out over a few frames.
+        way = Vector3.Lerp(way, ujIrany, furdul * Time.deltaTime);
 
         
     }

@@ -110,6 +110,7 @@ public class FormTests : EngineTest
         GameObject flyer = Obj("gifFly", 20, 8, typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(PlayerFly_gif));
         PlayerFly_gif gif = flyer.GetComponent<PlayerFly_gif>();
         gif.target = target;
+        gif.way = Vector3.right;
         target.SetActive(true);
         flyer.SetActive(true);
 
@@ -120,9 +121,14 @@ public class FormTests : EngineTest
         Assert.Equal(0, v.y, 3);
 
         target.transform.position = new Vector3(20, 2, 0);
-        Run(0.2f);
+        Run(4);
         Assert.Equal(-1, gif.way.y, 3);
         Assert.True(flyer.GetComponent<Rigidbody2D>().velocity.y < 0);
+
+        // Touching the target bounces it back, and it turns toward the target again only gradually.
+        target.transform.position = new Vector3(20, 7.5f, 0);
+        Run(0.1f);
+        Assert.True(gif.way.y > 0);
         Assert.Empty(Errors);
     }
 
