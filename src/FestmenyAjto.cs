@@ -93,7 +93,7 @@ public class FestmenyAjto : MonoBehaviour {
             items.Add(new ShortItem("canvas", 1));
             items.Add(TheGame.instance.pickedObj.ToShortItem());
             TheGame.instance.MixThese(items);
-        } else {
+        } else if (TheGame.instance.pickedObj != null) {
             Player.instance.Say(Player.instance.cantReachText);
         }
     }
