@@ -45,9 +45,9 @@ public class NikiLegyExplode : MonoBehaviour
                 force.x *= -1;
             }
             force.y = minForce.y + (Random.value * (maxForce.y - minForce.y));
-            // The impulse is applied at a random world point within 0.5 of the origin, which adds
+            // The impulse is applied at a random world point within 0.5 of the part, which adds
             // spin.
-            parts[i].GetComponent<Rigidbody2D>().AddForceAtPosition(force, new Vector2(-0.5f + Random.value, -0.5f + Random.value), ForceMode2D.Impulse);
+            parts[i].GetComponent<Rigidbody2D>().AddForceAtPosition(force, (Vector2)parts[i].transform.position + new Vector2(-0.5f + Random.value, -0.5f + Random.value), ForceMode2D.Impulse);
         }
 
         //ÖSSZEGYŰJTI A SPRITE RENDERER-EKET
