@@ -92,7 +92,7 @@ public class Platform : MonoBehaviour
                 // away from it.
                 if (ecollider.isTrigger)
                 {
-                    if (Player.instance.grounded && !playerHere)
+                    if (Player.instance != null && Player.instance.grounded && !playerHere)
                     {
                         ecollider.isTrigger = false;
                     }
