@@ -141,7 +141,8 @@ public class Rajztabla : MonoBehaviour {
         }
 
 
-        keyboard = new TouchScreenKeyboard(msg, TouchScreenKeyboardType.Default,
+        // The prompt is the placeholder only, so the keyboard opens empty.
+        keyboard = new TouchScreenKeyboard(string.Empty, TouchScreenKeyboardType.Default,
             false, false, false, false, msg);
 
     }
@@ -438,6 +439,7 @@ public class Rajztabla : MonoBehaviour {
         if (slot == null)
         {
             Debug.Log("Hiba, slot nem található. " + theLetter);
+            return;
         }
 
         Transform card = null;
@@ -453,6 +455,7 @@ public class Rajztabla : MonoBehaviour {
         if (card == null)
         {
             Debug.Log("Hiba, kártya nem található. " + cardLetter);
+            return;
         }
 
         // Only a matching slot and card make the slot busy, holding that card.
@@ -868,7 +871,7 @@ public class Rajztabla : MonoBehaviour {
 
             input += newst;
 
-            if(input == "chucknorris")
+            if(input.ToLower() == "chucknorris")
             {
                 rajzosPart.SetActive(false);
                 kotosPart.SetActive(true);

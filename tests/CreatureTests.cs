@@ -559,6 +559,11 @@ public class CreatureTests : EngineTest
         Run(1);
         Assert.Equal(Kutya.State.Escape, d.state);
         Assert.False(d.myAudio.isPlaying);
+
+        Niki.DisableWeapon();
+        Run(0.1f);
+        Assert.False(Niki.kurt);
+        Assert.Empty(Errors);
     }
 
     [Fact]

@@ -193,6 +193,20 @@ public class InventoryTests : EngineTest
     }
 
     [Fact]
+    public void SpiderArmorOnHeroineUsesUpOneOfTwo()
+    {
+        NewGame();
+        Inventory.instance.AddItem(new Item("spiderArmorOn", 2, null, null, "Pókpáncél", "Pókpáncél"));
+
+        DragItem("spiderArmorOn", Player.instance.gameObject);
+        EngineHost.Run(2.5f);
+
+        Assert.True(Player.instance.spiderArmors[0].activeSelf);
+        Assert.Equal(1, Count("spiderArmorOn"));
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
     public void KeyOnLockedDoorUnlocksItAndIsUsedUp()
     {
         NewGame();
@@ -324,10 +338,13 @@ public class InventoryTests : EngineTest
 
     // ---- Job 25: examining things ----
 
-    [Fact]
-    public void ClickingAPictureMakesHeroineDescribeItAndCountsIt()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ClickingAPictureMakesHeroineDescribeItAndCountsIt(bool noHeroine)
     {
         NewGame();
+        if (noHeroine) { Player.instance.gameObject.SetActive(false); Player.instance = null; }
         GameObject picture = Thing("festmeny", Free, typeof(ItemInfo), typeof(AchivementHandler));
         picture.GetComponent<ItemInfo>().itemInfo = "Egy régi családi kép.";
         picture.GetComponent<AchivementHandler>().thisAchivement = Steam.Achivement.ach_housePictures;
@@ -336,7 +353,7 @@ public class InventoryTests : EngineTest
 
         Program.Do("click festmeny");
 
-        Assert.Equal("Egy régi családi kép.", Said);
+        if (!noHeroine) Assert.Equal("Egy régi családi kép.", Said);
         Assert.Contains("kep1", TheGame.curSave.achSave.housePictures);
         Assert.Empty(Errors);
     }
