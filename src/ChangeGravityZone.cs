@@ -13,10 +13,7 @@ public class ChangeGravityZone : MonoBehaviour
             Physics2D.gravity = setGravity;
             // Saving is blocked in the zone; it is re-enabled on exit only if it was allowed at
             // entry.
-            if (TheGame.canSave)
-                wasSave = true;
-            else
-                wasSave = false;
+            wasSave = TheGame.canSave;
             TheGame.canSave = false;
         }
     }
